@@ -1,0 +1,7 @@
+public enum AdProduct
+{
+	Chaos,
+	Sumo,
+	MindYoga,
+	HeliPedia
+}

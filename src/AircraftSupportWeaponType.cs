@@ -1,0 +1,10 @@
+public enum AircraftSupportWeaponType
+{
+	Artillery,
+	Rockets,
+	LaserBeam,
+	EMP,
+	Mine,
+	TurretSupport,
+	MindControl
+}

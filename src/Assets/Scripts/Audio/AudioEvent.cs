@@ -1,0 +1,143 @@
+namespace Assets.Scripts.Audio
+{
+	/// <summary>
+	/// Numeric values act as sound ids. Members without an explicit value take the previous value
+	/// plus one, so inserting or moving a line renumbers everything after it until the next
+	/// explicit value.
+	/// </summary>
+	public enum AudioEvent : int
+	{
+		/// <summary>
+		/// Silent sits just after Train (107). Last, at 116, is above the highest member,
+		/// Background_lvl2 (115).
+		/// </summary>
+		Silent = 108,
+		Last = 116,
+		/// <summary>
+		/// Runs from 5 through ReloadM2_4 at 18. FireMinigunStart then continues at 19.
+		/// </summary>
+		FireRPKStart = 5,
+		FireRPKShot,
+		FireRPKEnd,
+		ReloadRPK_1,
+		ReloadRPK_2,
+		ReloadRPK_3,
+		InstallRPK,
+		FireM2Start,
+		FireM2Shot,
+		FireM2End,
+		ReloadM2_1,
+		ReloadM2_2,
+		ReloadM2_3,
+		ReloadM2_4,
+		InstallM2 = 109,
+		/// <summary>
+		/// FireLaserMinigun is 26. The install cue takes 27 and the reloads take 28 and 29.
+		/// </summary>
+		FireMinigunStart = 19,
+		FireMinigunShot,
+		FireMinigunEnd,
+		RotateMinigun,
+		ReloadMinigun_1,
+		ReloadMinigun_2,
+		InstallMinigun,
+		FireLaserMinigun,
+		ReloadLaserMinigun_1 = 28,
+		ReloadLaserMinigun_2,
+		InstallLaserMinigun = 27,
+		/// <summary>
+		/// Runs from 30 through InstallHowitzer_2 at 53. FireGaussian continues at 54.
+		/// </summary>
+		FireGAU8Start = 30,
+		FireGAU8Shot,
+		FireGAU8End,
+		RotateGAU8,
+		ReloadGAU8_1,
+		ReloadGAU8_2,
+		InstallGAU8,
+		FirePTGun,
+		ReloadPTGun_1,
+		ReloadPTGun_2,
+		ReloadPTGun_3,
+		ReloadPTGun_4,
+		ReloadPTGun_5,
+		ReloadPTGun_6,
+		InstallPTGun,
+		FireHowitzer,
+		ReloadHowitzer_1,
+		ReloadHowitzer_2,
+		ReloadHowitzer_3,
+		ReloadHowitzer_4,
+		ReloadHowitzer_5,
+		InstallHowitzer,
+		InstallHowitzer_1,
+		InstallHowitzer_2,
+		FireRocketLauncher = 1,
+		ReloadRocketLauncher_1,
+		ReloadRocketLauncher_2,
+		InstallRocketLauncher,
+		FireGaussian = 54,
+		ReloadGaussian_1,
+		ReloadGaussian_2,
+		ReloadGaussian_3,
+		ReloadGaussian_4,
+		ReloadGaussian_5,
+		ReloadGaussian_6,
+		InstallGauss = 110,
+		IWS2000shot = 61,
+		InstallIWS2000 = 111,
+		FirePlasmaGun = 62,
+		InstallPlasmaGun = 112,
+		FireVRTX = 63,
+		VortexEndRotate = 64,
+		InstallVRTX = 113,
+		FireMortar = 65,
+		MortarReload = 66,
+		/// <summary>
+		/// Implicit run from 82 up to Train at 107.
+		/// </summary>
+		InstallMortar = 114,
+		TurretRotation = 67,
+		TurretRotationVertical,
+		Moto = 69,
+		Engineer = 70,
+		Hummer = 71,
+		LPTV = 72,
+		Tank = 73,
+		RotorApache = 74,
+		Achivement = 75,
+		Defeat = 76,
+		Victory = 77,
+		Menu = 78,
+		Background = 79,
+		Background_lvl2 = 115,
+		TimeSlow = 80,
+		TimeAccel = 81,
+		Bombfall = 82,
+		M2,
+		M16,
+		M126,
+		M134,
+		M256,
+		Missile,
+		Missile_start,
+		AK74,
+		KPVT,
+		A46,
+		A64,
+		HitBullet0,
+		HitBullet1,
+		HitBullet2,
+		HitBullet3,
+		HitBullet4,
+		HitGaussian,
+		HitRocket,
+		HitPlasma,
+		Biglaser,
+		Crash,
+		EMP,
+		ExplodeBIG,
+		ExplosionObject,
+		Train
+	}
+}

@@ -1,0 +1,6 @@
+public enum AttackState
+{
+	toTarget,
+	Attack,
+	toSafe
+}

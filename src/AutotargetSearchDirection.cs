@@ -1,0 +1,9 @@
+public enum AutotargetSearchDirection
+{
+	None,
+	Left,
+	Right,
+	Up,
+	Down,
+	Any = 999
+}

@@ -1,0 +1,4 @@
+public class AvatarHelper
+{
+    public static readonly int AvatarsCount = 6;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ButtonAchievInfoClose : UnityBehaviour {
+
+	void OnClick () {
+		// Closes the achievement details.
+		GuiManager.HideAchievementInfo();
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ButtonEdit : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

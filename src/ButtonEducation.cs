@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ButtonEducation : UnityBehaviour {
+	
+	void OnClick()
+	{
+		GuiManager.ShowGUIScreen(GUIScreen.Education, true);
+	}
+}

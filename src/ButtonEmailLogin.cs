@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ButtonEmailLogin : UnityBehaviour 
+{
+	void OnClick()
+	{
+		GuiManager.ShowGUIScreen(GUIScreen.EmailLoginScreen, true);
+	}
+}

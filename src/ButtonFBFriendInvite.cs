@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ButtonFBFriendInvite : UnityBehaviour 
+{
+	void OnClick()
+	{	
+		FacebookManager.InviteFriends();
+	}
+}

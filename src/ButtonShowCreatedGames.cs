@@ -1,0 +1,41 @@
+using System;
+using UnityEngine;
+
+public class ButtonShowCreatedGames : UnityBehaviour  {
+	void OnClick() {
+		// A successful join only starts the request; the room properties are read after a fixed
+		// delay of 1.25 seconds.
+		if (NetworkManager.Instance.JoinRandomGame()) {
+            WaitingControl.Show();
+            Invoke("SetMissionProperty", 1.25f);
+		} else {
+			GuiManager.ShowAlert(Localization.Get("error"), Localization.Get("games_not_found"), new string[] { "Ok" }, new System.Action[1]);
+		}
+	}
+	
+	public void SetMissionProperty() {
+        WaitingControl.Hide();
+		if(PhotonNetwork.room!=null) {
+			int level = 0;
+            if (PhotonNetwork.room.customProperties.ContainsKey("level"))
+            {
+				// A missing level property falls back to survival stage 0.
+				level = (int)PhotonNetwork.room.customProperties["level"];
+			} else {
+				Debug.LogError("Can't get room's level property");
+			}			
+			
+			// Online rooms use the survival stages of mission 2, indexed by the room level, always
+			// starting from wave 0.
+			StageInformation stageInfo = MissionManager.AllMissions[2].SurvivalStages[level];
+			
+			stageInfo.startWave = 0;			
+			MissionManager.LoadStage(stageInfo);
+		}
+		else
+		{
+			Debug.LogError("Room to join is null");
+			GuiManager.ShowAlert(Localization.Get("error"), Localization.Get("no_connection"), new string[] { Localization.Get("OK") }, new System.Action[1]);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+public enum CloudServerRegion
+{
+	EU,
+	US,
+	Asia,
+	Japan
+}

@@ -1,0 +1,8 @@
+public enum ConnectionState
+{
+	Disconnected,
+	Connecting,
+	Connected,
+	Disconnecting,
+	InitializingApplication
+}

@@ -1,0 +1,7 @@
+public enum CustomAuthenticationType : byte
+{
+	Custom,
+	Steam,
+	Facebook,
+	None = 255
+}

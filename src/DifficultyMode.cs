@@ -1,0 +1,7 @@
+public enum DifficultyMode
+{
+	Dumbass,
+	Schoolboy,
+	Realman,
+	Manwithnolife
+}

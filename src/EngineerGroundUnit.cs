@@ -1,0 +1,52 @@
+using UnityEngine;
+
+public class EngineerGroundUnit : GroundUnitBase
+{		
+	#region Override
+	public override void Init(StageRank unitRank)
+	{
+		base.Init(unitRank);
+	}
+
+	public override void TriggerZoneReached(Vector3 movementTarget, TriggerObject reachedObject)
+	{
+		base.TriggerZoneReached(movementTarget, reachedObject);
+		MoveFromRouteTo(movementTarget);
+	}
+
+	protected override void Die(float timeout = 0)
+	{
+		//Play ani
+		if (UnitAnimations != null 
+			&& CurrentLod >= 0 
+			&& UnitAnimations[CurrentLod] != null)
+		{
+			//Stop current animation
+			UnitAnimations[CurrentLod].Stop();
+			
+			AnimationClip clip = null;
+			// Int Random.Range excludes the upper bound, so the three cases below are the only
+			// possible outcomes.
+			switch (Random.Range(0, 3))
+			{
+				case 0:
+					clip = UnitAnimations[CurrentLod].GetClip(DeathM);
+					break;
+				case 1:
+					clip = UnitAnimations[CurrentLod].GetClip(Death1);
+					break;
+				case 2:
+					clip = UnitAnimations[CurrentLod].GetClip(Death2);
+					break;
+				default:
+					break;
+			}
+			UnitAnimations[CurrentLod].Play(clip.name);
+			// The base Die is given the clip length so removal waits for the death animation.
+			timeout = clip.length;
+		}
+			
+		base.Die(timeout);
+	}
+	#endregion
+}

@@ -1,0 +1,7 @@
+public enum GameCenterMode
+{
+	Messages,
+	FindFriends,
+	FriendRequests,
+	Game
+}

@@ -1,0 +1,9 @@
+public enum GroundUnitObjectiveState
+{
+	MovingToNextTriggerZone,
+	DestroyingMinorTargets,
+	DestroyingTurretTarget,
+	Crafting,
+	NewUnitCreation,
+	SectorEngage
+}

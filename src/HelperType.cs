@@ -1,0 +1,5 @@
+public enum HelperType
+{
+	Alba,
+	Sergeant
+}

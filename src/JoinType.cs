@@ -1,0 +1,7 @@
+internal enum JoinType
+{
+	CreateGame,
+	JoinGame,
+	JoinRandomGame,
+	JoinOrCreateOnDemand
+}

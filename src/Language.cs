@@ -1,0 +1,11 @@
+public enum Language
+{
+	English,
+	Russian,
+	German,
+	French,
+	Spanish,
+	Chinese,
+	Korean,
+	Japan
+}

@@ -1,0 +1,6 @@
+public enum LifeBarRenderingType
+{
+	None,
+	Hitted,
+	All
+}

@@ -1,0 +1,5 @@
+public enum LobbyType : byte
+{
+	Default = 1,
+	SqlLobby
+}

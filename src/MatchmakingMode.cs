@@ -1,0 +1,6 @@
+public enum MatchmakingMode : byte
+{
+	FillRoom,
+	SerialMatching,
+	RandomMatching
+}

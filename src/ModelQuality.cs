@@ -1,0 +1,6 @@
+public enum ModelQuality
+{
+	None,
+	Low = 1,
+	High
+}

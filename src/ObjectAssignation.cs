@@ -1,0 +1,6 @@
+public enum ObjectAssignation
+{
+	none,
+	Unit,
+	Building
+}

@@ -1,0 +1,8 @@
+public enum OnSerializeTransform
+{
+	OnlyPosition,
+	OnlyRotation,
+	OnlyScale,
+	PositionAndRotation,
+	All
+}

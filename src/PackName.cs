@@ -1,0 +1,21 @@
+public enum PackName
+{
+	Pack5000,
+	Pack25000,
+	Pack50000,
+	PackPiercingRain,
+	PackPiersingStorm,
+	PackImChief,
+	PackPyromaniac,
+	PackRocketStrike,
+	PackNovice,
+	PackGunner,
+	PackIntimidator,
+	PackPlayboy,
+	PackRocketman,
+	PackAntitank,
+	PackArtilleryman,
+	PackDestroyer,
+	DeathSpike,
+	PackApocalypse
+}

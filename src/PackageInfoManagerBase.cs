@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class PackageInfoManagerBase
+{
+	public abstract int IsPackageValidInstalled(string bid);
+}

@@ -1,0 +1,6 @@
+public enum PhotonLogLevel
+{
+	ErrorsOnly,
+	Informational,
+	Full
+}

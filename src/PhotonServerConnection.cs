@@ -1,0 +1,6 @@
+public enum PhotonServerConnection
+{
+	MasterServer,
+	GameServer,
+	NameServer
+}

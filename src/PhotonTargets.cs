@@ -1,0 +1,10 @@
+public enum PhotonTargets
+{
+	All,
+	Others,
+	MasterClient,
+	AllBuffered,
+	OthersBuffered,
+	AllViaServer,
+	AllBufferedViaServer
+}

@@ -1,0 +1,5 @@
+public enum PlayAction
+{
+	StartOver,
+	Continue
+}

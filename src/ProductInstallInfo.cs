@@ -1,0 +1,6 @@
+public enum ProductInstallInfo
+{
+	NotInstalled,
+	InstalledFromAnotherSource,
+	Installed
+}

@@ -1,0 +1,21 @@
+public enum ProjectileType
+{
+	Bullet,
+	Rocket,
+	Rail,
+	Ray,
+	P1,
+	Shells,
+	FShells,
+	Artillery,
+	VortexRay,
+	MortarShell,
+	Plasma,
+	ACSArtillery,
+	ACSRockets,
+	ACSEMP,
+	ACSLaserBeam,
+	ACSMine,
+	ACSTurret,
+	ACSMindControl
+}

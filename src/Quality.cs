@@ -1,0 +1,6 @@
+public enum Quality
+{
+	Full,
+	Half,
+	Quater
+}

@@ -1,0 +1,22 @@
+public enum Rank
+{
+	Recruit,
+	Corporal,
+	Sergeant,
+	StaffSergeant,
+	OfficerThirdClass,
+	OfficerSecondClass,
+	OfficerFirstClass,
+	LieutenantJuniorGrade,
+	Lieutenant,
+	LieutenantCommander,
+	Captain,
+	Major,
+	LieutenantColonel,
+	Colonel,
+	General,
+	GeneralArmy,
+	Generalissimo,
+	SupremeCommander,
+	Overlord
+}

@@ -1,0 +1,8 @@
+public enum RouteType
+{
+	Any,
+	Fast,
+	Middle,
+	Slow,
+	Amphibia
+}

@@ -1,0 +1,8 @@
+using ServerConnection;
+using ServerConnection.Web;
+using UnityEngine;
+
+public class ServerConnectionObject : UnityBehaviour
+{
+
+}

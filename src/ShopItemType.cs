@@ -1,0 +1,8 @@
+public enum ShopItemType
+{
+	Weapon,
+	Shield,
+	Modificator,
+	Money,
+	Support
+}

@@ -1,0 +1,6 @@
+public enum SliderDir
+{
+	X,
+	Y,
+	Z
+}

@@ -1,0 +1,11 @@
+public enum TabElementType
+{
+	weapon,
+	armor,
+	modif,
+	money,
+	settingsContols,
+	xxOBSOLETExx,
+	settingsGame,
+	settingsGraphics
+}

@@ -1,0 +1,12 @@
+public enum TabGridElementArmors
+{
+	ShieldEnergy,
+	KBooster,
+	Artillery,
+	Rockets,
+	LaserBeam,
+	EMP,
+	Mine,
+	TurretSupport,
+	MindControl
+}

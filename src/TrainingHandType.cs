@@ -1,0 +1,8 @@
+public enum TrainingHandType
+{
+	HealthBar,
+	Zoom,
+	SwitchingWeapon,
+	Reload,
+	Radar
+}

@@ -1,0 +1,7 @@
+public enum TurretHealthState
+{
+	Full,
+	LowBiten,
+	MediumBiten,
+	HighBiten
+}

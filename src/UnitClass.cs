@@ -1,0 +1,14 @@
+public enum UnitClass
+{
+	Unknown,
+	Infantry,
+	Engineer,
+	BTP,
+	WarCar,
+	Tank,
+	Destroyer,
+	Artillery,
+	Helicopter,
+	Ship,
+	Boss
+}

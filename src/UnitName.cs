@@ -1,0 +1,25 @@
+public enum UnitName
+{
+	Soldier,
+	Engineer = 2,
+	Hummer,
+	LPTV7,
+	Abrams,
+	M109,
+	Destroyer,
+	Apache,
+	Gepard = 10,
+	Giant,
+	Any = 9,
+	InfantryMoto = 12,
+	Apocalypsis,
+	BRDM,
+	BTR,
+	Buster,
+	T80,
+	Gaz66,
+	MSTA,
+	Lightning,
+	President,
+	AlienEgineerAchivement
+}

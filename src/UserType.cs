@@ -1,0 +1,5 @@
+public enum UserType
+{
+	User,
+	Friend
+}

@@ -1,0 +1,5 @@
+public enum VolumeOf
+{
+	Music,
+	Sounds
+}

@@ -1,0 +1,6 @@
+public enum WaterMovementState
+{
+	Attack,
+	Retreat,
+	Stop
+}

@@ -1,0 +1,7 @@
+public enum WeaponsFraction
+{
+	Player,
+	GroundUnit,
+	Support,
+	Helicopter
+}

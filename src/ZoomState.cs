@@ -1,0 +1,6 @@
+public enum ZoomState
+{
+	None,
+	x2,
+	x4
+}
