@@ -1,0 +1,4 @@
+// Stand-in for NGUI 2's UIFilledSprite: a UISprite, whose fillAmount it uses.
+public class UIFilledSprite : UISprite
+{
+}
