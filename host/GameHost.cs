@@ -18,9 +18,13 @@ public static class GameHost
 		};
 	}
 
-	public static void Boot(string dataPath, RuntimePlatform platform)
+	/// <summary>
+	/// server: the game servers' stand-in ("http://127.0.0.1:8085"), which takes the place of every server address of the game.
+	/// </summary>
+	public static void Boot(string dataPath, RuntimePlatform platform, string server)
 	{
 		Engine.Reset();
+		ServerConnection.ServerSettings.Address = server;
 		Application.persistentDataPath = dataPath;
 		Application.platform = platform;
 		Engine.Scenes = BuildSettings();

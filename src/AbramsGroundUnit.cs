@@ -15,7 +15,7 @@ public class AbramsGroundUnit : GroundUnitBase
 		MoveFromRouteTo(movementTarget);
 	}
 
-	protected override void Die(float timeout = 0)
+	public override void Die(float timeout = 0)
 	{
 		//Play ani
 		if (UnitAnimations != null 

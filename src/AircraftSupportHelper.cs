@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Audio;
 using UnityEngine;
-using Assets.Scripts.Common;
 
 public class AircraftSupportHelper
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Weapons;
-using Assets.Scripts.Common;
 using Assets.Scripts.Audio;
 
 public class AircraftWeaponArtillery : AircraftSupportWeapon

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Scripts.Audio;
-using Assets.Scripts.Common;
 
 public class AircraftWeaponLaserbeam : AircraftSupportWeapon
 {

@@ -161,7 +161,7 @@ public class AircraftWeaponRockets : AircraftSupportWeapon
         foreach (Collider col in cols)
         {
             GroundUnitBase unit = col.GetComponent<GroundUnitBase>();
-            const UnitType flyType = UnitType.MilitaryAircraftFly;
+            const UnitName flyType = UnitName.Apache;
 
             if (unit != null && unit.Health > 0 && unit.UnitType != flyType && !rocketsTargets.ContainsValue(unit))
             {

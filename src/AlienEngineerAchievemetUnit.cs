@@ -25,7 +25,7 @@ public class AlienEngineerAchievemetUnit : AlienUnit
     {
         // On the first level the unit survives with about a 2% chance and then disappears as soon
         // as its animation ends; elsewhere it is hidden and shown again after the delay.
-        if(GameContent.Instance.CurrentLevel == LevelInformation.Level1){
+        if(GameContent.Instance.CurrentLevel == Level.Level1){
             if(UnityEngine.Random.value > 0.02f){
                 Destroy(gameObject);
             }

@@ -4,6 +4,7 @@ using UnityEngine;
 public class BigStagesInfoButton : UnityBehaviour {
 
 	BigStagesContainer parent;
+	StageSmallContainer smallParent;
 	bool canPress;
 	
 	UISprite background;
@@ -14,6 +15,12 @@ public class BigStagesInfoButton : UnityBehaviour {
 	/// Inactive buttons are grayed out and lose their color feedback and clicks, but can still drag
 	/// the list.
 	/// </summary>
+	public void Init(StageSmallContainer parent, bool active)
+	{
+		smallParent = parent;
+		Init((BigStagesContainer)null, active);
+	}
+
 	public void Init(BigStagesContainer parent, bool active)
 	{
 		this.parent = parent;
@@ -47,6 +54,10 @@ public class BigStagesInfoButton : UnityBehaviour {
 		if ((parent != null) && (canPress))
 		{
 			parent.Click();
+		}
+		else if ((smallParent != null) && (canPress))
+		{
+			smallParent.click();
 		}
 	}
 

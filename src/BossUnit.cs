@@ -12,7 +12,7 @@ public class BossUnit : GroundUnitBase
         showedShieldWarn = false;
         base.Init(unitRank);
 		if(UnitType != UnitName.President)
-       		BBHelper.Show(HelperEvents.BigEyes_GiantBoss, showOnlyOnce: false, delayTime: 5, faceType: HelperType.Alba);
+       		BBHelper.Show(HelperEvents.BigEyes_GiantBoss, false, 5, HelperType.Alba);
     }
 
     public override void Hit(ProjectileBase pr)
@@ -22,7 +22,7 @@ public class BossUnit : GroundUnitBase
         if (currentShieldEnergy <= 0 && !showedShieldWarn)
         {
             showedShieldWarn = true;
-            BBHelper.Show(HelperEvents.BigEyes_GiantBossShields, showOnlyOnce: false, delayTime: 5, faceType: HelperType.Alba);
+            BBHelper.Show(HelperEvents.BigEyes_GiantBossShields, false, 5, HelperType.Alba);
         }
         base.Hit(pr);
     }

@@ -5,7 +5,7 @@ using UnityUtils;
 
 public class ButtonGCFriends : UnityBehaviour
 {
-	static Plugins.GameCenter.Web.EndWwwRequestHandler gc;
+	static ServerConnection.Web.EndWwwRequestHandler gc;
 
 	void OnClick ()
 	{

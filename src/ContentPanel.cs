@@ -568,8 +568,8 @@ public class ContentPanel : UnityBehaviour
 			Achievement achievement = AchievementHelper.GetAchievement(name);
 			if (achievement != null)
 			{
-				NewGUIAchivementItem item = InstantiateAttach<NewGUIAchivementItem>(Transform, NewAchievementPrefab, Vector3.zero, Quaternion.identity, false);
-				item.SetAchievement(achievement, name, ContainerGrid.gameObject, Profile.Current.HasAchievement(name), Profile.Current.HasAchivementGained(name));
+				NewAchivementButton item = InstantiateAttach<NewAchivementButton>(Transform, NewAchievementPrefab, Vector3.zero, Quaternion.identity, false);
+				item.SetAchievement(achievement, name, Profile.Current.HasAchievement(name), Profile.Current.HasAchivementGained(name));
 				Items.Add(item);
 				Active(item.Transform, false, false);
 			}

@@ -22,7 +22,7 @@ public class DailyBonus : UnityBehaviour
     	if (!run)
     	{
     		run = true;
-    		www = new WWW("http://server.example/TournamentService.svc/Tournament/GetServerUtcDateTimeTicks");
+    		www = new WWW(ServerConnection.ServerSettings.GetUrl("http://server.example/TournamentService.svc/Tournament/GetServerUtcDateTimeTicks"));
     	}
     	else
     	{

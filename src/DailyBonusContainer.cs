@@ -15,7 +15,7 @@ public class DailyBonusContainer : ContainerElementBase
         var dDays = DailyBonus.Days;
         // On day 5 with a known modifier effect the bonus is that modifier plus a turret support;
         // otherwise it is a mine plus coins.
-        if (dDays == 5 && DailyBonus.Effect != ModifierEffect.Undefined)
+        if (dDays == 5 && DailyBonus.Effect != ModifierEffect.none)
         {
             FirstBonusIcon.spriteName = ModifiersHelper.GetModifierSpriteName(DailyBonus.Effect);
             FirstBonusLabel.text = Localization.Get(Modifier.GetModifierName(DailyBonus.Effect) + "_name");

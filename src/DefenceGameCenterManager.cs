@@ -1,6 +1,7 @@
 using GameCenterUtils.Models;
 using Plugins.GameCenter;
 using Plugins.GameCenter.Web;
+using ServerConnection.Web;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.UI.Screens;
-using Assets.Scripts.Authentication;
 
 /// <summary>
 /// Scales interface sizes from a 960x640 reference to the current screen, measured landscape
@@ -48,7 +46,7 @@ public static class DeviceMultipliers
 		{	
 			// Shorter side is treated as height, so portrait and landscape give the same value.
 			int height = Screen.height < Screen.width ? Screen.height : Screen.width;		
-			if (Assets.Scripts.Network.Version.Device == Assets.Scripts.Network.Device.KindleFire)
+			if (Version.Device == Device.KindleFire)
 			{
 				// On a Kindle Fire four pixels are subtracted from the height.
 				height -= AmazonFirePanelHeight;

@@ -651,7 +651,7 @@ public class GameViewCamera : UnityBehaviour
                 camForward.Normalize();
                 camRight.Normalize();
 
-                Vector3 cameraMotion = camForward * AircraftSelectContainer.GetCameraMoveVertical() + camRight * AircraftSelectContainer.GetCameraMoveHorizontal();
+                Vector3 cameraMotion = camForward * InputManager.GetCameraMoveVertical() + camRight * InputManager.GetCameraMoveHorizontal();
                 // Squares each horizontal component while keeping its sign, so small stick input
                 // gives fine movement and full input gives full speed.
                 cameraMotion.x = Mathf.Sign(cameraMotion.x) * cameraMotion.x * cameraMotion.x;

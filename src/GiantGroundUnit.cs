@@ -18,7 +18,7 @@ public class GiantGroundUnit : GroundUnitBase
 	/// Unlike the other units, no death animation is played; the timeout is passed through
 	/// unchanged.
 	/// </summary>
-	protected override void Die(float timeout = 0)
+	public override void Die(float timeout = 0)
 	{
 		base.Die(timeout);
 	}

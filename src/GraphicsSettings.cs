@@ -91,7 +91,7 @@ public class GraphicsSettings
                 {
                     // TryParse sets result to 0 when it fails, so this initial value is never
                     // used; a failed parse leaves the static setting unchanged.
-                    int result = (int)LifeBarRenderingType.PartialRendering;
+                    int result = (int)LifeBarRenderingType.Hitted;
                     if (int.TryParse(el.GetAttribute(valueAtt), out result))
                     {
                         // Any integer is cast without a range check, so a value outside the enum
@@ -102,7 +102,7 @@ public class GraphicsSettings
 
                 else if (el.GetName() == ModelQualitTag)
                 {
-                    int result = (int)ModelQuality.high;
+                    int result = (int)ModelQuality.High;
                     if (int.TryParse(el.GetAttribute(valueAtt), out result))
                     {
                         LodSettings.CurrentModelQuality = (ModelQuality)result;
@@ -119,7 +119,7 @@ public class GraphicsSettings
                 }
                 else if (el.GetName() == AAQualityTag)
                 {
-                    int result = (int)AAMode.bladeOff;
+                    int result = (int)AAMode.None;
                     if (int.TryParse(el.GetAttribute(valueAtt), out result))
                     {
                         AntiAliasingSettings.CurrentAntialiasingMode = (AAMode)result;

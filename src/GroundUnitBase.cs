@@ -56,6 +56,14 @@ public class GroundUnitBase : UnitBase
         }
     }
 
+    /// <summary>
+    /// True while the unit turns its gun to the target; its weapons hold fire meanwhile.
+    /// </summary>
+    public virtual bool IsTargetingNow
+    {
+        get { return false; }
+    }
+
     public override bool IsVisible
     {
         get
@@ -224,20 +232,18 @@ public class GroundUnitBase : UnitBase
         WeaponBase owner = pr.Owner;
         // Damage from non-player owners is treated as RPK damage.
         PlayersWeapons weaponType = PlayersWeapons.RPK;
-        if (owner != null && owner.Fraction == FractionType.Player)
+        if (owner != null && owner.Fraction == WeaponsFraction.Player)
         {
             weaponType = owner.GetPlayerWeaponType();
         }
 
-        // Gaussian damage hits shield and health together, then falls through to the else branch
-        // below, so it is applied a second time to shield or health.
+        // Gaussian damage hits shield and health together.
         if (weaponType == PlayersWeapons.GaussianGun)
         {
             ShieldEnergy -= pr.Damage;
             Health -= pr.Damage;
         }
-
-        if (weaponType == PlayersWeapons.VRTX)
+        else if (weaponType == PlayersWeapons.VRTX)
         {
             // Vortex damage is per second; it drains the shield first and only reaches health once
             // the shield is empty. Overflow past zero shield is not carried to health.
@@ -262,7 +268,7 @@ public class GroundUnitBase : UnitBase
             }
         }
         
-        if (owner != null && owner.Fraction == FractionType.Player)
+        if (owner != null && owner.Fraction == WeaponsFraction.Player)
         {
             AffectModifier(pr.ProjectileModifier, pr.Damage);
             
@@ -297,7 +303,7 @@ public class GroundUnitBase : UnitBase
             this.Objective = objective;
 
             // With no active objective state the unit returns to its route.
-            if (Objective == null || Objective.ObjectiveState == GroundUnitObjectiveState.None)
+            if (Objective == null || Objective.ObjectiveState == GroundUnitObjectiveState.MovingToNextTriggerZone)
             {
                 BackToRoute();
             }
@@ -381,7 +387,7 @@ public class GroundUnitBase : UnitBase
          }
     }
 
-    public void TriggerZoneReached(Vector3 movementTarget, TriggerObject reachedObject)
+    public virtual void TriggerZoneReached(Vector3 movementTarget, TriggerObject reachedObject)
     {
         CurrentTriggerObject = reachedObject;
         MoveFromRouteTo(movementTarget);
@@ -552,7 +558,7 @@ public class GroundUnitBase : UnitBase
             
             if (Objective != null)
             {
-                if (Objective.ObjectiveState == GroundUnitObjectiveState.None)
+                if (Objective.ObjectiveState == GroundUnitObjectiveState.MovingToNextTriggerZone)
                 {
                     BackToRoute(animationMoveStarted);
                 }

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ExtensionMethods;
-using Common;
-using Profile;
 using UnityEngine;
 using Assets.Scripts.Audio;
 
@@ -153,9 +151,9 @@ public class GuiManager : UnityBehaviour
 		}
 		set
 		{
-			// On the Gtx290 rendering setting this setter can only switch the camera off;
+			// With life bars off this setter can only switch the camera off;
 			// switching it on is ignored there.
-			if (LifebarSettings.CurrentLifeBarsRendering != LifeBarsQualityType.Gtx290)
+			if (LifebarSettings.CurrentLifeBarsRendering != LifeBarRenderingType.None)
 			{
 				if (Instance != null && Instance.LifeBarCamera != null)
 					Instance.LifeBarCamera.enabled = value;
@@ -617,7 +615,7 @@ public class GuiManager : UnityBehaviour
 			if(btnKeys.Length == 1)
 			{
 				// один button
-				dialog.InitData(captionKey, messageKey, null, btnKeys[0], null, null, actions[0], null, skipHide[0]);
+				dialog.InitData(captionKey, messageKey, null, btnKeys[0], null, null, actions[0], null, false, skipHide[0], false);
 			} else {
 				if(btnKeys.Length == 2) {
 					// два button
@@ -777,7 +775,7 @@ public class GuiManager : UnityBehaviour
 	    	    
 	    // The scope overlay is shown only when zoomed in, not mid-switch, and the selected turret
 	    // holds the IWS2000; in every other case it is hidden.
-	    if (InputManager.CurrentZoomState != InputManager.TurretZoomState.NoZoom &&
+	    if (InputManager.CurrentZoomState != ZoomState.None &&
 			!Turret.IsSwitchingWeaponNow &&
 	        (TurretHelper.SelectedTurret != null) &&
 	        (TurretHelper.SelectedTurret.CurrentWeapon != null) &&
@@ -1225,7 +1223,7 @@ public class GuiManager : UnityBehaviour
 		}
 		else if(GameStateManager.CurrentState == GameState.WaitingUserForStartLevel || GameStateManager.CurrentState == GameState.WaitingForOtherPlayer)
 		{
-			if (LifebarSettings.CurrentLifeBarsRendering != LifeBarsQualityType.Gtx290)
+			if (LifebarSettings.CurrentLifeBarsRendering != LifeBarRenderingType.None)
 			{
 				LifeBarCameraEnabled = true;
 			}

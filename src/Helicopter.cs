@@ -75,12 +75,6 @@ public class Helicopter : UnitBase
             DeathEffect.Simulate(0);
             DeathEffect.Play();
         }
-        // Experience is always awarded; money only outside campaign missions.
-        int expInfo = GroundUnitRankHelper.GetInitialExpInfo(UnitType);
-        Profile.Current.AddExperience(expInfo);
-        if (!MissionManager.IsCampaign) {
-            Profile.Current.AddMoney(GroundUnitRankHelper.GetInitialMoneyInfo(UnitType));
-        }
         if (weapons != null) {
             foreach (GroundUnitWeapon gr in weapons) {
                 gr.enabled = false;
@@ -185,9 +179,9 @@ public class Helicopter : UnitBase
                         UnityBehaviour.Active(DeathEffect.gameObject, false);
                     }
                 }
-                GuiManager.ShowKillUnitInfos(GroundUnitRankHelper.GetInitialMoneyInfo(UnitType), GroundUnitRankHelper.GetInitialExpInfo(UnitType), Transform.position);
                 animateDeath = false;
-                // Calls the base Die directly, since this class's Die only starts the fall.
+                // Calls the base Die directly, since this class's Die only starts the fall; it pays
+                // the reward and shows it.
                 base.Die(0.0f);
             }
             if (mineCollider != null)

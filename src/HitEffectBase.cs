@@ -1,7 +1,5 @@
 using Assets.Scripts.Audio;
-using Assets.Scripts.Enums;
 using UnityEngine;
-using ObjectType = Assets.Scripts.Enums.Embeds.ObjectType;
 
 /// <summary>
 /// Базовый эффект попадания (взрыв, вода)
@@ -39,7 +37,7 @@ public class HitEffectBase : UnityBehaviour
         }
         
         // The sound plays even when there are no particles.
-        AudioManager.PlayAudioClipAtPosition(hitEvent, Transform.position, 500, destroyOnEnd: false, var: 128);
+        AudioManager.PlayAudioClipAtPosition(hitEvent, Transform.position, 500, false, 128);
     }
 
     /// <summary>

@@ -14,7 +14,7 @@ public class HummerGroundUnit : GroundUnitBase
 		MoveFromRouteTo(movementTarget);
 	}
 
-	protected override void Die(float timeout = 0)
+	public override void Die(float timeout = 0)
 	{
 		//Play ani
 		if (UnitAnimations != null 

@@ -13,7 +13,7 @@ public class InfantryGroundUnit : GroundUnitBase
 		base.Update();
 	}
 	
-	protected override void Die(float timeout = 0)
+	public override void Die(float timeout = 0)
 	{		
 		//Play ani
 		if (UnitAnimations != null 

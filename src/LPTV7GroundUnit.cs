@@ -16,7 +16,7 @@ public class LPTV7GroundUnit : GroundUnitBase
 		MoveFromRouteTo(movementTarget);
 	}
 
-	protected override void Die(float timeout = 0)
+	public override void Die(float timeout = 0)
 	{
 		//Play ani
 		if (UnitAnimations != null 

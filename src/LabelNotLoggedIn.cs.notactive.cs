@@ -8,7 +8,7 @@ public class LabelNotLoggedIn : UnityBehaviour
 {
     void OnEnable()
     {
-        if (ServerCommunication.LogedIn == (Secure.SecureInt32)LogedIn.CommunicationLayerLogedIn)
+        if (ServerCommunication.LogedIn == 1)
         {
             UnityBehaviour.Active(Transform, false, true);
         }

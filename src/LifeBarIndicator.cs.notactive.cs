@@ -162,7 +162,7 @@ public class LifeBarIndicator : UnityBehaviour {
     
     void Update ()
     {
-        if (LifebarSettings.CurrentLifeBarsRendering != LifebarSettings.LifebarRendering.Nothing)
+        if (LifebarSettings.CurrentLifeBarsRendering != LifeBarRenderingType.None)
         {
             // Updates every cached bar, including unlinked ones; each object decides what an
             // unlinked bar adds.

@@ -112,7 +112,7 @@ public class M109GroundUnit : GroundUnitBase
 		}
 	}
 
-	protected override void Die(float timeout = 0)
+	public override void Die(float timeout = 0)
 	{
 		//Play ani
 		if (UnitAnimations != null 
@@ -163,12 +163,12 @@ public class M109GroundUnit : GroundUnitBase
 			if (Objective.ObjectiveState == GroundUnitObjectiveState.DestroyingMinorTargets 
 				|| Objective.ObjectiveState == GroundUnitObjectiveState.DestroyingTurretTarget)
 			{
-				if (Target != null)
+				if (weapon.Target != null)
 				{
 					startAnimationMuzzle = true;
 					
 					//Horizontal direction on target
-					weapon.TowerOfWeaponLODTransforms[weaponIndex].LookAt(Target.AimPoint);
+					weapon.TowerOfWeaponLODTransforms[weaponIndex].LookAt(weapon.Target.AimPoint);
 					targetTowerRotation = weapon.TowerOfWeaponLODTransforms[weaponIndex].localRotation;
 					Vector3 euler = targetTowerRotation.eulerAngles;
 					// Only the yaw is kept, so the turret turns horizontally.
@@ -186,11 +186,11 @@ public class M109GroundUnit : GroundUnitBase
 					*     P------a-----x-------T
 					*  createPoint    c
 					*/
-					Vector3 createPoint = (weapon.TowerOfWeaponLODTransforms[weaponIndex].position + Target.AimPoint) / 2;
+					Vector3 createPoint = (weapon.TowerOfWeaponLODTransforms[weaponIndex].position + weapon.Target.AimPoint) / 2;
 					// x lies above the midpoint at a height equal to the full distance. For a
 					// target 10 m away that is 10 m up over the 5 m mark, giving an elevation of
 					// about 63 degrees.
-					Vector3 x = createPoint + (weapon.TowerOfWeaponLODTransforms[weaponIndex].position - Target.AimPoint).magnitude * Vector3.up;
+					Vector3 x = createPoint + (weapon.TowerOfWeaponLODTransforms[weaponIndex].position - weapon.Target.AimPoint).magnitude * Vector3.up;
 					weapon.TowerOfWeaponLODTransforms[weaponIndex].LookAt(x);
 					targetMuzzleRotation = weapon.TowerOfWeaponLODTransforms[weaponIndex].localRotation;
 					euler = targetMuzzleRotation.eulerAngles;
@@ -206,7 +206,7 @@ public class M109GroundUnit : GroundUnitBase
 		}
 		
 		//Back to route surface
-		if (Objective == null || Objective.ObjectiveState == GroundUnitObjectiveState.FollowingRoute)
+		if (Objective == null || Objective.ObjectiveState == GroundUnitObjectiveState.MovingToNextTriggerZone)
 		{
 			startAnimationTower = true;
 			// Route movement is switched off until both parts return to their neutral rotation.

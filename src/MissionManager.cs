@@ -4,15 +4,9 @@ using System.IO;
 using System.Text;
 using System.Xml;
 
-using Assets.Scripts.Achivements;
-using Assets.Scripts.Models;
 using Assets.Scripts.Audio;
-using Assets.Scripts.UI.Controllers;
-using Assets.Scripts.UI.ScreenControllers;
-using Assets.Scripts.UI.Misc;
 using Assets.Scripts.Utils;
 using UnityEngine;
-using LevelGeneration;
 using Navigation;
 
 public class MissionManager : UnityBehaviour
@@ -982,7 +976,7 @@ public class MissionManager : UnityBehaviour
         GameStateManager.ChangeGameState(GameState.StageComplete);
         AudioManager.StopAudioClip(AudioEvent.Achivement);
         AudioManager.PlayAudioClipMusic(AudioEvent.Defeat, false, 1f, false, 0);
-        GuiManager.ShowStageCompleteScreen(false);
+        GuiManager.ShowStageCompleteScreen(false, null, null, null);
         if (Profile.Current != null)
         {
             Profile.Current.Save(true);

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using ExtensionMethods;
-using Plugins.ChaosGameCenter.Web;
+using ServerConnection.Web;
 using UnityEngine;
 
 public class NetworkManager : UnityBehaviour

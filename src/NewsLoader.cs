@@ -12,7 +12,7 @@ public class NewsLoader : UnityBehaviour
 
 	public void Awake()
 	{
-		www = new WWW("http://content.example/news.xml");
+		www = new WWW(ServerConnection.ServerSettings.GetUrl("http://content.example/news.xml"));
 	}
 
 	public void Update()

@@ -10,7 +10,7 @@ public class PackageCostUpdate : UnityBehaviour
 
 	public void Awake()
 	{
-		www = new WWW(url);
+		www = new WWW(ServerConnection.ServerSettings.GetUrl(url));
 	}
 
 	String TrimStartTo(String input)

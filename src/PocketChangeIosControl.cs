@@ -33,7 +33,7 @@ public class PocketChangeIosControl : PocketChangeControl
 		PocketChangeIos.GrantReward(id, count);
 	}
 
-	static GameState prevState = GameState.None;
+	static GameState prevState = GameState.Unknown;
 
 	public void pauseInterface()
 	{

@@ -61,7 +61,7 @@ public class ProfileContainer : ContainerElementBase {
     private void ProfileRestoreResponse( int errCode )
     {
         ServerConnection.ServerCommunication.RestoreProfileResponse -= ProfileRestoreResponse;
-        if( errCode == (int)ServerResult.Success )
+        if( errCode == (int)ResponseCodes.OK )
         {
             // On success the history is cleared so back cannot return to the profile list.
             GuiManager.ClearNavigationHistory();

@@ -326,7 +326,7 @@ public class ProfileManager : UnityBehaviour
 			if (Profile.Current != null) Debug.Log(Profile.Current.Email);
 			if (Profile.Current != null && Profile.Current.Email.EndsWith("@gp"))
 			{
-				GooglePlay.Login();
+				GooglePlay.Login("ProfileManager");
 			}
 		}
     }

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Assets.Scripts.Tanks.Physics;
-
 public class ProgressBarControl : UnityBehaviour {
 	
 	public UILabel Value;

@@ -81,7 +81,7 @@ public class ProjectileBase : UnityBehaviour {
     speed *= 2;
    }
 
-   if (ProjectileModifier != ModifierEffect.None)
+   if (ProjectileModifier != ModifierEffect.none)
    {
     // Every shot with a modifier uses up one charge from the profile.
     Profile.Current.ShootModifyier(ProjectileType, ProjectileModifier, MissionManager.IsCampaign);

@@ -12,7 +12,7 @@ public class SliderSensetivity : UnityBehaviour
     private void Start()
     {
         slider = this.gameObject.GetComponent<UISlider>();
-        if (Direction == SliderDir.Horizontal)
+        if (Direction == SliderDir.X)
         {
             Inverted = Mathf.Sign(InputManager.Sensetivity.x) < 0;
             slider.sliderValue = Mathf.Abs(InputManager.Sensetivity.x);
@@ -34,7 +34,7 @@ public class SliderSensetivity : UnityBehaviour
         if(slider == null)
             slider = this.gameObject.GetComponent<UISlider>();
 
-        if (Direction == SliderDir.Horizontal)
+        if (Direction == SliderDir.X)
         {
             Inverted = Mathf.Sign(InputManager.Sensetivity.x) < 0;
             slider.sliderValue = Mathf.Abs(InputManager.Sensetivity.x);
@@ -51,7 +51,7 @@ public class SliderSensetivity : UnityBehaviour
         if (slider == null) 
             slider = this.gameObject.GetComponent<UISlider>();
 
-        if (Direction == SliderDir.Horizontal)
+        if (Direction == SliderDir.X)
         {
             // Clamped to 0.1..3 so the axis never reaches zero. For example, slider 0 with
             // Inverted set is stored as -0.1.
@@ -68,7 +68,7 @@ public class SliderSensetivity : UnityBehaviour
 
         // Toggling the checkbox rewrites the axis at once with the new sign.
         Inverted = isActive;
-        if (Direction == SliderDir.Horizontal)
+        if (Direction == SliderDir.X)
         {
             InputManager.Sensetivity = new Vector3(Mathf.Clamp(slider.sliderValue, 0.1f, 3f) * (Inverted ? -1 : 1), InputManager.Sensetivity.y);
         }

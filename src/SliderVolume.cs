@@ -11,7 +11,7 @@ public class SliderVolume : UnityBehaviour
 	private void Start()
 	{
 		slider = this.gameObject.GetComponent<UISlider>();
-		if(Vol == VolumeOf.Background)
+		if(Vol == VolumeOf.Music)
 			slider.sliderValue = AudioManager.MusicVolume;
 		else
 			slider.sliderValue = AudioManager.EffectVolume;
@@ -24,7 +24,7 @@ public class SliderVolume : UnityBehaviour
  	/// </summary>
  	private void Update()
 	{
-		if(Vol == VolumeOf.Background)
+		if(Vol == VolumeOf.Music)
 			AudioManager.MusicVolume = slider.sliderValue;
 		else
 			AudioManager.EffectVolume = slider.sliderValue;

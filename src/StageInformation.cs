@@ -568,7 +568,7 @@ public class StageInformation
 		return StageWaves;
 	}
 
-	private static Dictionary<int, List<TriggerInformation>> DeserializeStageTriggers(XmlElement stageInfoNode)
+	public static Dictionary<int, List<TriggerInformation>> DeserializeStageTriggers(XmlElement stageInfoNode)
 	{
 		XmlElement parent = (XmlElement)stageInfoNode.SelectSingleNode(string.Format("{0}", TagTriggers));
 		// With no Triggers element this returns null rather than an empty dictionary, so

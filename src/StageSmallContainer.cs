@@ -12,7 +12,7 @@ public class StageSmallContainer : ContainerElementBase
     public GameObject StarFullSprite;
     public GameObject StarEmptySprite;
     public Transform StarParent;
-    public SmallStageInfoButton Button;
+    public BigStagesInfoButton Button;
     public GameObject Lock;
 
     private float xOffset = 83f;

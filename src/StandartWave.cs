@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Collections;
-using System.Diagnostics;
 
 /// <summary>
 /// Объект содержащий информацию об одной волне стандартного механизма волн

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public class StarContainer : ContainerElementBase
 {
     public UIGrid Grid;

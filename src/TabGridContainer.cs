@@ -112,7 +112,7 @@ public class TabGridContainer : UnityBehaviour
                 // so they are shifted back below.
                 TabGridElementArmors tgea = (TabGridElementArmors)(tge.Enum2Int);
 
-                if (tgea == TabGridElementArmors.Shield)
+                if (tgea == TabGridElementArmors.ShieldEnergy)
                 {
                     DetailedInfoShiled = (ShieldType)(tge.Enum2Int);
                     UnityBehaviour.Active(ShopItemInfo.gameObject, true);
@@ -345,7 +345,7 @@ public class TabGridContainer : UnityBehaviour
         Bounds gridElementBounds = new Bounds();
         foreach (ModifierEffect t in weapons)
         {
-            if (t == ModifierEffect.None)
+            if (t == ModifierEffect.none)
                 continue;
 
             TabGridElement tge = UnityBehaviour.InstantiateAttach<TabGridElement>(GridTransform, TabElementGridPrefab, Vector3.zero, Quaternion.identity);

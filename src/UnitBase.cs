@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Content;
 
 
 /// <summary>
@@ -155,7 +154,7 @@ public abstract class UnitBase : UnityBehaviour, IHittable
 				// damage to a corpse from sending the RPC or running Die again.
 				if (this.currentHealth <= 0 && !this.IsDead)
 				{
-					if ((GameContent.Instance.CurrentLevel == Content.Level.Level0_Network) &&
+					if ((GameContent.Instance.CurrentLevel == Level.Level0_Network) &&
 						NetworkManager.Instance != null && PhotonNetwork.connected && MissionManager.CurrentWave != null && MissionManager.CurrentWave.AliveUnitsForNetworkSync != null)
 					{
 						// Other clients are told which network key died. Die is still called
@@ -349,7 +348,7 @@ public abstract class UnitBase : UnityBehaviour, IHittable
 	
 	public virtual void Hit(ProjectileBase pr)
 	{
-		if (pr.Owner != null && pr.Owner.Fraction == GameFraction.Player)
+		if (pr.Owner != null && pr.Owner.Fraction == WeaponsFraction.Player)
 		{
 			Profile.Current.Hit(pr.Owner.GetPlayerWeaponType(), UnitType, Health <= 0);
 			// Health is read after the damage has been applied, so this counts as a kill only on

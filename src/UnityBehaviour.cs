@@ -76,13 +76,13 @@ public class UnityBehaviour : Photon.MonoBehaviour
 	private static HashSet<Transform> CancelActivateObcject = new HashSet<Transform>();
 	private static Dictionary<Transform, bool> ActivateObcjectList = new Dictionary<Transform, bool>();
 	
-	public static void Active(GameObject go, bool isActive, bool withChildrens = true)
+	public static void Active(GameObject go, bool isActive = true, bool withChildrens = true)
 	{
 		if (go != null)
 			Active(go.transform, isActive, withChildrens);
 	}
 	
-	public static void Active(Transform goTr, bool isActive, bool withChildrens = true)
+	public static void Active(Transform goTr, bool isActive = true, bool withChildrens = true)
 	{
 		if (goTr == null)
 			return;
@@ -250,6 +250,11 @@ public class UnityBehaviour : Photon.MonoBehaviour
 		}
 		
 		return c;
+	}
+
+	public static T InstantiateAttach<T>(Transform parent, GameObject obj, Vector3 pos, Quaternion rot, Vector3 LsPos) where T : Component
+	{
+		return InstantiateAttach<T>(parent, obj, pos, rot, LsPos, Quaternion.identity);
 	}
 
 	private static IEnumerator ActiveAfterTime(Transform goTr, bool withChildrens, float waitTime)

@@ -33,7 +33,7 @@ public static class Version
 	public static bool IsHdCapable		{ get { return device == Device.IPad2 || device == Device.IPadNew || device == Device.IPhone4S || device == Device.KindleFire || IsStandalone || IsWeb; } }
 	public static bool IsHd 			{ get { return true; } }
 	public static bool IsIOs			{ get { return Application.platform == RuntimePlatform.IPhonePlayer; } }
-	public static bool IsIPad			{ get { return IsIOs && (device == Device.Unspecified || device == Device.IPad2 || device == Device.IPadNew); } }
+	public static bool IsIPad			{ get { return IsIOs && (device == Device.IPad || device == Device.IPad2 || device == Device.IPadNew); } }
 	public static bool IsMac				{ get { return device == Device.Mac; } }
 	public static bool IsMobileOs		{ get { return IsIOs || IsAndroid || InputManager.IsTouchInput; } }
 	public static bool IsPC			{ get { return device == Device.Pc; } }

@@ -14,12 +14,12 @@ public class WaterUnitMovement : MovementAI
     /// </summary>
     private static readonly Dictionary<Level, List<Bounds>> WaterBounds = new Dictionary<Level, List<Bounds>>
     {
-        {Level.PeacefulBays, new List<Bounds>
+        {Level.Level0, new List<Bounds>
         {
             new Bounds(), new Bounds(),
             new Bounds(), new Bounds()
         }},
-        {Level.FactoryIsland, new List<Bounds>
+        {Level.Level1, new List<Bounds>
         {
             new Bounds(new Vector3(531.3f, 0f, -473f), new Vector3(515f, 1f, 240f)),
             new Bounds(new Vector3(179f, 0f, -473f), new Vector3(515f, 1f, 240f)),

@@ -206,7 +206,7 @@ public class Weapon : WeaponBase
 	public void SetModifier(ModifierEffect me)
 	{
 		this.CurrentModifier = me;
-		this.AmmoSprite.SetCurrentModifierIcon();
+		AmmoSprite.SetCurrentModifierIcon();
 	}
 
 	public void MakeReload()

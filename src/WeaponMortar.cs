@@ -180,7 +180,7 @@ public class WeaponMortar : Weapon
 			if (!Tonnel.IsInTonnel)
 			{
 				float rotationAmount = TurretHelper.SelectedTurret.GetRotationAmount(-shootEffectPoint.up, false, shootEffectPoint.position);
-				mortarRotate.RotateWithLimits(Vector3.right, rotationAmount, ref mortarRotationAngle, maxAngleLimits.x, maxAngleLimits.y, Space.Self);
+				UnityBehaviour.RotateWithLimits(mortarRotate, Vector3.right, rotationAmount, ref mortarRotationAngle, maxAngleLimits.x, maxAngleLimits.y, Space.Self);
 			}
 		}
 	}

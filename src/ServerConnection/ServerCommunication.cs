@@ -501,6 +501,8 @@ namespace ServerConnection
         {
             if(connectionOk)
             {
+                localPassword = p;
+
                 Handshake((encKey, key) =>
                 {
                     string e64 = ProfileEncoder.EncodeTo64(ProfileEncoder.EncDec(e, key));

@@ -62,7 +62,7 @@ namespace ServerConnection
         }
         public void Execute(EndWwwRequestHandler responseOk, EndWwwRequestHandler responseError)
         {
-            string url = wwwRequestString + GetOperationTypeString(_opType) + GetOtherParams();
+            string url = ServerSettings.GetUrl(wwwRequestString) + GetOperationTypeString(_opType) + GetOtherParams();
             if (Version.IsDebug)
             {
                 UnityEngine.Debug.Log(url);

@@ -6,6 +6,7 @@ namespace ServerConnection.Web
     {
         private static readonly List<WebRequestData> WwwQueuedRequests = new List<WebRequestData>();
         private static readonly List<WwwRequest> WwwRequests = new List<WwwRequest>();
+        private static int lastUpdateFrame = -1;
 
        
         public static void AddWebRequest(string url, string postData, int timeoutSeconds, EndWwwRequestHandler endWebRequestHandler)
@@ -32,8 +33,16 @@ namespace ServerConnection.Web
                                                          timeoutSeconds, endWebRequestHandler, type));
             }
         }
+        /// <summary>
+        /// Runs once a frame, however many managers call it, so that timeouts count each frame once.
+        /// </summary>
         public static void Update()
         {
+            if (lastUpdateFrame == UnityEngine.Time.frameCount)
+            {
+                return;
+            }
+            lastUpdateFrame = UnityEngine.Time.frameCount;
             AddQueuedRequests();
             UpdateRequests();
         }

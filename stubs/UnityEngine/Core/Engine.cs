@@ -263,6 +263,11 @@ namespace UnityEngine
 				Debug.LogException(e.InnerException);
 				return null;
 			}
+			catch (ArgumentException e)
+			{
+				Debug.LogException(e);
+				return null;
+			}
 		}
 
 		internal static bool SendToObject(GameObject go, string name, object arg)

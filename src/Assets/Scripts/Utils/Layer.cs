@@ -27,6 +27,12 @@ namespace Assets.Scripts.Utils
 		LifeBar = 29,
 		CameraBounds = 30,
 		GuiLayer = 31,
-		MainMenuObjects = 15
+		MainMenuObjects = 15,
+		WaterSurface = 4,
+		EnemyHunters = 9,
+		Ground = 11,
+		Buildings = 13,
+		Decor = 19,
+		WaterSurfaceSwamp = 21
 	}
 }

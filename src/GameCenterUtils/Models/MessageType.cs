@@ -1,0 +1,8 @@
+namespace GameCenterUtils.Models
+{
+    public enum MessageType
+    {
+        Message,
+        Invite
+    }
+}

@@ -1,0 +1,7 @@
+namespace Plugins.GameCenter
+{
+    public enum UserGender
+    {
+        Male
+    }
+}
