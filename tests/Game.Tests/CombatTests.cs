@@ -129,7 +129,7 @@ public class CombatTests
 			GameObject place = new GameObject("Turret");
 			place.SetActive(false);
 			Turret turret = place.AddComponent<Turret>();
-			ObjectiveForEnemy objective = place.AddComponent<ObjectiveForEnemy>();
+			ObjectiveForEnemy objective = place.GetComponent<ObjectiveForEnemy>();
 			turret.HorizontalRotation = turret.VerticalRotation = place.transform;
 			place.SetActive(true);
 			Assert.True(objective.IsTurret);

@@ -90,10 +90,18 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
+			AddRequired(type);
 			Component c = AddComponentRaw(type);
 			if (inScene && activeInHierarchy && !Engine.Suspended)
 				Engine.Awaken(c);
 			return c;
+		}
+
+		internal void AddRequired(Type type)
+		{
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(r.m_Type0) == null)
+					AddComponent(r.m_Type0);
 		}
 
 		internal Component AddComponentRaw(Type type)
