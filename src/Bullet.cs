@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -5,19 +6,24 @@ using UnityEngine;
 /// </summary>
 public class Bullet : ProjectileBase
 {
-    static bool effectRegistered = false;
+    static HashSet<ProjectileType> effectRegistered = new HashSet<ProjectileType>();
+
+    protected virtual ProjectileType Kind
+    {
+        get { return ProjectileType.Bullet; }
+    }
 
     public override void Init(WeaponBase owner, Vector3 from, Vector3 direction, float speed, float damage)
     {
-        ProjectileType = ProjectileType.Bullet;
+        ProjectileType = Kind;
 
         base.Init(owner, from, direction, speed, damage * Difficulty.DamageMultiplier);
 
         Transform.forward = Direction;
 
-        if (RegisterEffects && !effectRegistered)
+        if (RegisterEffects && !effectRegistered.Contains(ProjectileType) && ProjectileHelper.RegisterHitEffetcs(ProjectileType, HitEffects))
         {
-            effectRegistered = ProjectileHelper.RegisterHitEffetcs(ProjectileType, HitEffects);
+            effectRegistered.Add(ProjectileType);
         }
     }
 

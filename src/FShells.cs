@@ -1,31 +1,10 @@
-using UnityEngine;
-
 /// <summary>
 /// Fragmentation shell: flies straight; its hit effect damages everything around the hit.
 /// </summary>
-public class FShells : ProjectileBase
+public class FShells : Bullet
 {
-    static bool effectRegistered = false;
-
-    public override void Init(WeaponBase owner, Vector3 from, Vector3 direction, float speed, float damage)
+    protected override ProjectileType Kind
     {
-        ProjectileType = ProjectileType.FShells;
-
-        base.Init(owner, from, direction, speed, damage * Difficulty.DamageMultiplier);
-
-        Transform.forward = Direction;
-
-        if (RegisterEffects && !effectRegistered)
-        {
-            effectRegistered = ProjectileHelper.RegisterHitEffetcs(ProjectileType, HitEffects);
-        }
-    }
-
-    protected override void Update()
-    {
-        base.Update();
-        Vector3 step = Direction * speed * Time.deltaTime;
-        Transform.Translate(step, Space.World);
-        UpdatePhysics(step.magnitude);
+        get { return ProjectileType.FShells; }
     }
 }

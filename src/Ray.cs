@@ -1,31 +1,10 @@
-using UnityEngine;
-
 /// <summary>
 /// Laser ray of the laser minigun: flies straight and stops at the first collider.
 /// </summary>
-public class Ray : ProjectileBase
+public class Ray : Bullet
 {
-    static bool effectRegistered = false;
-
-    public override void Init(WeaponBase owner, Vector3 from, Vector3 direction, float speed, float damage)
+    protected override ProjectileType Kind
     {
-        ProjectileType = ProjectileType.Ray;
-
-        base.Init(owner, from, direction, speed, damage * Difficulty.DamageMultiplier);
-
-        Transform.forward = Direction;
-
-        if (RegisterEffects && !effectRegistered)
-        {
-            effectRegistered = ProjectileHelper.RegisterHitEffetcs(ProjectileType, HitEffects);
-        }
-    }
-
-    protected override void Update()
-    {
-        base.Update();
-        Vector3 step = Direction * speed * Time.deltaTime;
-        Transform.Translate(step, Space.World);
-        UpdatePhysics(step.magnitude);
+        get { return ProjectileType.Ray; }
     }
 }
