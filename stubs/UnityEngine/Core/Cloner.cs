@@ -22,7 +22,7 @@ namespace UnityEngine
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
-			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceComparer.Instance);
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			bool wasBuilding = Engine.BuildingTemplate;
 			Engine.BuildingTemplate = false;
 			GameObject result = CopyTree(go, map);
@@ -137,21 +137,6 @@ namespace UnityEngine
 				return true;
 			}
 			return false;
-		}
-
-		sealed class ReferenceComparer : IEqualityComparer<Object>
-		{
-			public static readonly ReferenceComparer Instance = new ReferenceComparer();
-
-			public bool Equals(Object x, Object y)
-			{
-				return ReferenceEquals(x, y);
-			}
-
-			public int GetHashCode(Object obj)
-			{
-				return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(obj);
-			}
 		}
 	}
 }

@@ -45,7 +45,7 @@ namespace UnityEngine
 		static readonly List<GameObject> scene = new List<GameObject>();
 		static readonly List<Component> behaviours = new List<Component>();
 		static readonly List<Component> pendingStart = new List<Component>();
-		static readonly HashSet<Component> started = new HashSet<Component>();
+		static readonly HashSet<Component> started = new HashSet<Component>(ReferenceEqualityComparer.Instance);
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Invocation> invocations = new List<Invocation>();
 		static readonly List<PendingDestroy> destroys = new List<PendingDestroy>();
@@ -198,7 +198,7 @@ namespace UnityEngine
 				Component next = pendingStart.Find(Runs);
 				if (next == null)
 					break;
-				pendingStart.Remove(next);
+				RemoveRef(pendingStart, next);
 				started.Add(next);
 				Send(next, "Start", null);
 			}
@@ -429,9 +429,9 @@ namespace UnityEngine
 			{
 				if (go.inScene && go.activeInHierarchy)
 					Deactivate(go);
-				DestroyTree(go);
 				if (go.transform.parent != null)
-					go.transform.parent.children.Remove(go.transform);
+					RemoveRef(go.transform.parent.children, go.transform);
+				DestroyTree(go);
 			}
 			else if (c is Transform)
 				Debug.LogError("Can't destroy Transform component of '" + c.name + "'");
@@ -441,7 +441,7 @@ namespace UnityEngine
 				if (b != null && b.enabledRaw && c.awoken && c.owner.inScene && c.owner.activeInHierarchy)
 					Send(c, "OnDisable", null);
 				Forget(c);
-				c.owner.components.Remove(c);
+				RemoveRef(c.owner.components, c);
 			}
 			else
 				obj.destroyed = true;
@@ -451,10 +451,11 @@ namespace UnityEngine
 		{
 			foreach (Transform child in go.transform.children.ToArray())
 				DestroyTree(child.gameObject);
+			go.transform.children.Clear();
 			foreach (Component c in go.components.ToArray())
 				Forget(c);
 			go.destroyed = true;
-			scene.Remove(go);
+			RemoveRef(scene, go);
 		}
 
 		static void Forget(Component c)
@@ -462,8 +463,8 @@ namespace UnityEngine
 			if (c.awoken)
 				Send(c, "OnDestroy", null);
 			c.destroyed = true;
-			behaviours.Remove(c);
-			pendingStart.Remove(c);
+			RemoveRef(behaviours, c);
+			RemoveRef(pendingStart, c);
 			started.Remove(c);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null)
@@ -471,6 +472,15 @@ namespace UnityEngine
 				StopCoroutines(mb, null);
 				CancelInvoke(mb, null);
 			}
+		}
+
+		// Destroyed objects equal each other under Unity's null rule, so the engine's own lists
+		// remove by reference.
+		internal static void RemoveRef<T>(List<T> list, T item) where T : class
+		{
+			int index = list.FindIndex(x => ReferenceEquals(x, item));
+			if (index >= 0)
+				list.RemoveAt(index);
 		}
 
 		// Scenes

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.GameObject (Unity 4): components, active state, layer, tag and messages.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -107,6 +108,11 @@ namespace UnityEngine
 		internal Component AddComponentRaw(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
+			// as Unity's serializer, a serialized field of a [Serializable] class is never null
+			for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (Cloner.Serialized(f) && f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && f.FieldType.GetConstructor(Type.EmptyTypes) != null && f.GetValue(c) == null)
+						f.SetValue(c, Activator.CreateInstance(f.FieldType));
 			c.owner = this;
 			components.Add(c);
 			if (inScene)

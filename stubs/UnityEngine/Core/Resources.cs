@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources and TextAsset (Unity 4): assets are files under Resources/ beside
-// the assemblies; art with no file is a blank placeholder named after its path.
+// the assemblies, found whatever the case of the path, as Unity finds them; art with no file is a
+// blank placeholder named after its path.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,13 +62,16 @@ namespace UnityEngine
 
 		static Object LoadFile(string path, Type type)
 		{
-			string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
-			string name = Path.GetFileName(path);
-			if (!Directory.Exists(dir))
+			string dir = Root;
+			string[] parts = path.Split('/');
+			for (int i = 0; i < parts.Length - 1 && dir != null; i++)
+				dir = Array.Find(Directory.GetDirectories(dir), d => string.Equals(Path.GetFileName(d), parts[i], StringComparison.OrdinalIgnoreCase));
+			string name = parts[parts.Length - 1];
+			if (dir == null)
 				return null;
-			foreach (string file in Directory.GetFiles(dir, name + ".*"))
+			foreach (string file in Directory.GetFiles(dir))
 			{
-				if (Path.GetFileNameWithoutExtension(file) != name)
+				if (!string.Equals(Path.GetFileNameWithoutExtension(file), name, StringComparison.OrdinalIgnoreCase))
 					continue;
 				Object asset = FromFile(file, name);
 				if (type == null || type.IsInstanceOfType(asset))

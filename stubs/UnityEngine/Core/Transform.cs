@@ -38,7 +38,7 @@ namespace UnityEngine
 			Vector3 scale = lossyScale;
 			bool wasActive = owner.activeInHierarchy;
 			if (parentTransform != null)
-				parentTransform.children.Remove(this);
+				Engine.RemoveRef(parentTransform.children, this);
 			parentTransform = value;
 			if (value != null)
 				value.children.Add(this);
