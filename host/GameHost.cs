@@ -9,12 +9,12 @@ public static class GameHost
 	{
 		return new List<SceneSetup>
 		{
-			new SceneSetup("Menu"),
-			new SceneSetup("Level0"),
-			new SceneSetup("Level1"),
+			new SceneSetup("Menu", "Scenes/Menu/GameContent", "Scenes/Menu/MainCamera", "Scenes/Menu/AudioManager", "Scenes/Menu/InputManager", "Scenes/Menu/ProfileManager", "Scenes/Menu/UICamera", "Scenes/Menu/NetworkManager", "Scenes/Menu/WeaponManager", "Scenes/Menu/InApp", "Scenes/Menu/PackageCostUpdate", "Scenes/Menu/DailyBonus", "Scenes/Menu/LoginFormControl"),
+			new SceneSetup("Level0", "Scenes/Level0/Sun", "Scenes/Level0/Terrain", "Scenes/Level0/GameViewCamera", "Scenes/Level0/Tonnel", "Scenes/Level0/WeaponManager", "Scenes/Level0/GameContent", "Scenes/Level0/MissionManager", "Scenes/Level0/Radar", "Prefabs/UI/Helpers/LifeBars"),
+			new SceneSetup("Level1", "Scenes/Level0/Sun", "Scenes/Level0/Terrain", "Scenes/Level0/GameViewCamera", "Scenes/Level0/Tonnel", "Scenes/Level0/WeaponManager", "Scenes/Level1/GameContent", "Scenes/Level1/MissionManager", "Scenes/Level0/Radar", "Prefabs/UI/Helpers/LifeBars"),
 			new SceneSetup("Level2"),
-			new SceneSetup("Level0_Network"),
-			new SceneSetup("Level0_Education")
+			new SceneSetup("Level0_Network", "Scenes/Level0/Sun", "Scenes/Level0/Terrain", "Scenes/Level0/GameViewCamera", "Scenes/Level0/Tonnel", "Scenes/Level0/WeaponManager", "Scenes/Level0_Network/GameContent", "Scenes/Level0/MissionManager", "Scenes/Level0/Radar", "Prefabs/UI/Helpers/LifeBars"),
+			new SceneSetup("Level0_Education", "Scenes/Level0/Sun", "Scenes/Level0/Terrain", "Scenes/Level0/GameViewCamera", "Scenes/Level0/Tonnel", "Scenes/Level0/WeaponManager", "Scenes/Level0/GameContent", "Scenes/Level0/MissionManager", "Scenes/Level0_Education/TrainingManager", "Scenes/Level0/Radar", "Prefabs/UI/Helpers/LifeBars")
 		};
 	}
 

@@ -64,6 +64,7 @@ public class GameContent : UnityBehaviour
 
 	public static void ExitGame()
 	{
+		Analytics.Stop();
 		Application.Quit();
 	}
 

@@ -619,6 +619,11 @@ public class GameViewCamera : UnityBehaviour
     {
         Init();
     }
+
+    void OnDestroy()
+    {
+        GameStateManager.OnGameStateChanged -= GameStateManager_OnGameStateChanged;
+    }
     
     void Update()
     {

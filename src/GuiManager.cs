@@ -1148,11 +1148,13 @@ public class GuiManager : UnityBehaviour
 		{
 			NavigationState.RemoveAt(NavigationState.Count - 1);
 			ShowGUIScreen(CurrentScreen);
+			ButtonBack.IsPressed = false;
 		}
 		else
 			if(GameStateManager.CurrentState == GameState.Menu && InputManager.IsBackPressed && !HaveNavigationQueue())
 		{
 			ShowAlert("AUSExit", "Are_you_sure", new string[]{"Yes", "No"}, new Action[]{GameContent.ExitGame, null});
+			ButtonBack.IsPressed = false;
 		}
 	}
 	#region on GameState change

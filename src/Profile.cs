@@ -110,8 +110,8 @@ public class Profile
 
 	public string ProfileName { get; private set; }
 	public string ProfileId { get; set; }
-	public string Email { get; private set; }
-	public string Password { get; private set; }
+	public string Email { get; private set; } = string.Empty;
+	public string Password { get; private set; } = string.Empty;
 	public string GameCenterProfileName { get; set; }
 	public bool Banned { get; private set; }
 	public ProfileSocialization Socialization { get; private set; }
@@ -683,8 +683,8 @@ public class Profile
 		Profile p = new Profile();
 		p.ProfileName = root.GetAttribute(NameAtt);
 		p.ProfileId = GetString(root, IdAtt);
-		p.Email = GetString(root, EmailAtt);
-		p.Password = GetString(root, PasswordAtt);
+		p.Email = GetString(root, EmailAtt) ?? string.Empty;
+		p.Password = GetString(root, PasswordAtt) ?? string.Empty;
 		p.GameCenterProfileName = GetString(root, GameCenterNameAtt);
 		p.SentFPSStatistics = GetString(root, FpsStatisticsAtt);
 		p.Banned = GetBool(root, BannedAtt, false);

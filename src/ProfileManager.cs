@@ -318,6 +318,8 @@ public class ProfileManager : UnityBehaviour
         {
             GameCircle.Initialize();
         }
+        FacebookManager.Init();
+        Analytics.Init();
 
 		Debug.Log(Version.Device);
 		if (Version.Device == Device.Android)

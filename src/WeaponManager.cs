@@ -320,6 +320,7 @@ public class WeaponManager : UnityBehaviour
 		GameContent.RegisterManager(Instance);
 
 		GroundUnitWeaponHelper.Init ();
+		PreLoadWeapons();
 	}
 	
 	private void Awake()

@@ -15,11 +15,9 @@ public class CombatTests
 	static void Boot()
 	{
 		GameBoot.Start();
-		new GameObject("GameContent").AddComponent<GameContent>();
-		new GameObject("Camera").AddComponent<Camera>();
-		new GameObject("AudioManager").AddComponent<AudioManager>();
-		new GameObject("ProfileManager").AddComponent<ProfileManager>();
 		Assert.True(ProfileManager.CreateNewProfile("player", true));
+		WWW.WaitForPending(5000);
+		Engine.Run(5);
 		global::Time.timeScale = 1;
 		typeof(MissionManager).GetField("Routes", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Route.Deserialize(Routes));
 	}

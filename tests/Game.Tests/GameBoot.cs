@@ -15,6 +15,7 @@ public static class GameBoot
 {
 	static GameServer.Server server;
 	static Dictionary<FieldInfo, object> statics;
+	static List<Type> rerun = new List<Type>();
 
 	public static string ServerUrl
 	{
@@ -29,15 +30,17 @@ public static class GameBoot
 		}
 	}
 
-	public static string Start(RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
+	/// <summary>data: the data folder of an earlier boot (a restart); server: another stand-in's address.</summary>
+	public static string Start(RuntimePlatform platform = RuntimePlatform.WindowsPlayer, string data = null, string server = null)
 	{
-		string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		data = data ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
 		Engine.Reset();
+		Application.platform = platform;
 		ResetStatics();
 		Input.Reset();
 		Debug.errorCount = 0;
-		GameHost.Boot(data, platform, ServerUrl);
+		GameHost.Boot(data, platform, server ?? ServerUrl);
 		return data;
 	}
 
@@ -47,19 +50,27 @@ public static class GameBoot
 		if (first)
 		{
 			statics = new Dictionary<FieldInfo, object>();
+			// all static constructors first: one may subscribe to another type's static event
+			foreach (Type t in typeof(GameContent).Assembly.GetTypes())
+				if (!t.ContainsGenericParameters)
+					RuntimeHelpers.RunClassConstructor(t.TypeHandle);
 			foreach (Type t in typeof(GameContent).Assembly.GetTypes())
 				if (!t.ContainsGenericParameters)
 				{
-					RuntimeHelpers.RunClassConstructor(t.TypeHandle);
-					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					FieldInfo[] fields = t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+					foreach (FieldInfo f in fields)
 						if (!f.IsLiteral)
 							statics[f] = Copy(f.GetValue(null));
+					// a static constructor may read the platform: run it again where it sets no readonly field
+					if (t.TypeInitializer != null && !Array.Exists(fields, f => f.IsInitOnly))
+						rerun.Add(t);
 				}
+			return;
 		}
 		foreach (KeyValuePair<FieldInfo, object> pair in statics)
 		{
 			FieldInfo f = pair.Key;
-			if (!f.IsInitOnly)
+			if (!f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType))
 				f.SetValue(null, Copy(pair.Value));
 			else if (pair.Value is ICollection && ((ICollection)pair.Value).Count == 0)
 			{
@@ -68,6 +79,12 @@ public static class GameBoot
 					clear.Invoke(f.GetValue(null), null);
 			}
 		}
+		foreach (Type t in rerun)
+			t.TypeInitializer.Invoke(null, null);
+		// events last, as the static constructors left them once
+		foreach (KeyValuePair<FieldInfo, object> pair in statics)
+			if (!pair.Key.IsInitOnly && typeof(Delegate).IsAssignableFrom(pair.Key.FieldType))
+				pair.Key.SetValue(null, pair.Value);
 	}
 
 	static object Copy(object value)

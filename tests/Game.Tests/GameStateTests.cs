@@ -12,10 +12,19 @@ public class GameStateTests
 		return go.GetComponent<GameContent>();
 	}
 
+	/// <summary>
+	/// The host's menu with a new profile
+	/// </summary>
+	internal static void Menu()
+	{
+		GameBoot.Start();
+		Assert.True(ProfileManager.CreateNewProfile("player", true));
+	}
+
 	[Fact]
 	public void StateChangeDrivesTheGameClock()
 	{
-		GameBoot.Start();
+		Menu();
 
 		GameStateManager.ChangeGameState(GameState.InGame);
 		Engine.Step();
@@ -45,5 +54,31 @@ public class GameStateTests
 		Assert.Equal(GameState.InNetworkGame, GameStateManager.CurrentState);
 		GameStateManager.ChangeGameState(GameState.OnPause);
 		Assert.Equal(1f, global::Time.timeScale);
+	}
+
+	[Fact]
+	public void StageParkedByLoadStageStartsOnceInTheLevelAndNothingLogsAnError()
+	{
+		Menu();
+		StageInformation stage = MissionManager.AllMissions[0].SurvivalStages[0];
+		int inited = 0;
+		System.Action onInited = () => inited++;
+		MissionManager.OnStageInited += onInited;
+		try
+		{
+			MissionManager.LoadStage(stage);
+			Assert.Equal(0, inited);
+			Engine.Run(3);
+			Assert.Equal((int)Level.Level0, Application.loadedLevel);
+			Assert.Equal(1, inited);
+			Assert.Same(stage, MissionManager.CurrentStageInfo);
+			Assert.Null(MissionManager.DelayLoadStageInfo);
+			Assert.Equal(GameState.WaitingUserForStartLevel, GameStateManager.CurrentState);
+			Assert.Equal(0, Debug.errorCount);
+		}
+		finally
+		{
+			MissionManager.OnStageInited -= onInited;
+		}
 	}
 }

@@ -96,4 +96,73 @@ public class MissionTests
 		unit.UnitType = type;
 		return unit;
 	}
+
+	[Fact]
+	public void StandartWaveReleasesItsGroupsByDelayAndEndsWhenItsUnitsDie()
+	{
+		GameStateTests.Menu();
+		try
+		{
+			MissionManager.LoadStage(MissionManager.AllMissions[0].CampaignStages[0]);
+			Engine.Run(2);
+			StandartWave wave = Assert.IsType<StandartWave>(MissionManager.CurrentWave);
+			Assert.Equal(10, wave.AliveUnits.Count);
+			Assert.Empty(wave.AliveUnitsNow);
+
+			// the first group at once, the second ten seconds after it
+			GameStateManager.ChangeGameState(GameState.InGame);
+			Engine.Step();
+			Assert.Equal(6, wave.AliveUnitsNow.Count);
+			Assert.All(wave.AliveUnitsNow, u => Assert.True(u.gameObject.activeInHierarchy));
+			Engine.Run(295);
+			Assert.Equal(6, wave.AliveUnitsNow.Count);
+			Engine.Run(10);
+			Assert.Equal(10, wave.AliveUnitsNow.Count);
+
+			foreach (UnitBase unit in wave.AliveUnits.ToArray())
+				unit.Die(0);
+			Assert.True(Engine.RunUntil(() => MissionManager.CurrentWaveIndex == 1, 300));
+			Assert.NotSame(wave, MissionManager.CurrentWave);
+			Engine.Step();
+			Assert.True(wave == null);
+		}
+		finally
+		{
+			global::Time.timeScale = 0;
+		}
+	}
+
+	[Fact]
+	public void InfinityWaveKeepsLaunchingEverBiggerGroups()
+	{
+		GameStateTests.Menu();
+		Application.LoadLevel((int)Level.Level0);
+		Engine.Run(2);
+		InfinityWave wave = Assert.IsType<InfinityWave>(MissionManager.CurrentWave);
+		int launched = 0;
+		Action onLaunch = () => launched++;
+		MissionManager.OnNextWave += onLaunch;
+		try
+		{
+			GameStateManager.ChangeGameState(GameState.InGame);
+			Engine.Step();
+			Assert.Equal(1, launched);
+			Assert.Equal(2, wave.AliveUnitsNow.Count);
+			Engine.Run(20 * 30 + 1);
+			Assert.Equal(2, wave.currentGroup);
+			Assert.Equal(5, wave.AliveUnitsNow.Count);
+
+			// a group wiped out brings the next one at once
+			foreach (UnitBase unit in wave.AliveUnitsNow.ToArray())
+				unit.Die(0);
+			Assert.True(Engine.RunUntil(() => launched == 3, 200));
+			Assert.Equal(4, wave.AliveUnitsNow.Count);
+			Assert.False(wave.IsEnded);
+		}
+		finally
+		{
+			MissionManager.OnNextWave -= onLaunch;
+			global::Time.timeScale = 0;
+		}
+	}
 }

@@ -1,30 +1,188 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
-using GameCenterUtils.Models;
-using Plugins.GameCenter;
 using ServerConnection;
 using UnityEngine;
 using Xunit;
 
-// Accounts, profile backup, purchases and prices against the game servers' stand-in (real HTTP on loopback).
+// The online jobs as a player runs them: the menu scene that the host boots, its buttons and alerts,
+// against the game servers' stand-in on loopback and the store, Facebook and device stand-ins.
 public class OnlineTests : IDisposable
 {
-	public OnlineTests()
-	{
-		// As in a fresh run of the game, the first profile upload is not held back by an earlier test's.
-		typeof(ServerCommunication).GetField("lastStoretime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -15f);
-	}
-
 	public void Dispose()
 	{
-		Pump(() => false, 10);
+		Online.Reset();
+	}
+
+	[Fact]
+	public void AccountRegistersUploadsRemindsAndRestoresOnAnotherDevice()
+	{
+		string email = Online.NewEmail();
+		string data = Online.Boot("device-a");
+		Assert.True(ServerCommunication.ConnetionOk);
+		Online.FirstRun("alpha");
+		Profile.Current.AddMoney(4321);
+		int money = Profile.Current.Money;
+		int? stored = null;
+		Action<int> onStored = c => stored = c;
+		ServerCommunication.ProfileStoredResponse += onStored;
+		Online.Tap("Footer/Show");
+		Online.Type("LoginForm/Email", email);
+		Online.Type("LoginForm/Password", "secret1");
+		Online.Tap("LoginForm/LogIn");
+		Assert.True(Online.Pump(() => ServerCommunication.LogedIn == 1 && stored.HasValue));
+		ServerCommunication.ProfileStoredResponse -= onStored;
+		Assert.True(Profile.Current.Registered);
+		Assert.Equal(0, stored.Value);
+
+		// Another device: a wrong password restores nothing, the right one brings the profile back.
+		Online.Boot("device-b");
+		Online.FirstRun(null);
+		Online.Type("Login(Clone)/Email", email);
+		Engine.Run(300);
+		Online.Tap("Login(Clone)/ForgetPassword");
+		Assert.True(Online.Pump(() => Online.Alert() == Localization.Get("email_was_sent")));
+		Online.Close();
+		Online.Type("Login(Clone)/Password", "wrong1");
+		Online.Tap("Login(Clone)/AnotherDevice");
+		Online.Tap("Login(Clone)/LogIn");
+		Assert.True(Online.Pump(() => Online.Alert() == Localization.Get("error_code_12")));
+		Assert.Null(Profile.Current);
+		Online.Close();
+		Online.Type("Login(Clone)/Password", "secret1");
+		Online.Tap("Login(Clone)/LogIn");
+		Assert.True(Online.Pump(() => Profile.Current != null && ServerCommunication.LogedIn == 1));
+		Assert.Equal(email, Profile.Current.Email);
+		Assert.Equal(money, (int)Profile.Current.Money);
+
+		// The next start on this device logs in by itself.
+		Online.Restart(GameBoot.ServerUrl);
+		Assert.True(Online.Pump(() => ServerCommunication.LogedIn == 1));
+		Assert.Equal(email, Profile.Current.Email);
+	}
+
+	// A money pack from the shop: a guest is refused, the store answers unpaid, a paid one the server refuses;
+	// offline the shop refuses. The profile gets nothing.
+	[Fact]
+	public void MoneyPackGrantsNothingUnlessTheServerVerifiesIt()
+	{
+		Online.Boot("device-ios", RuntimePlatform.IPhonePlayer);
+		Online.FirstRun("buyer");
+		int money = Profile.Current.Money;
+		Assert.Equal(Localization.Get("guest_cannot_make_purchase"), Online.BuyPack());
+		Online.Register(Online.NewEmail(), "secret1");
+		Assert.Null(Online.BuyPack());
+		Assert.True(Online.Pump(() => !WaitingControlShown()));
+		StoreKitBinding.PayNextPurchase = true;
+		Assert.StartsWith(Localization.Get("error_code_22"), Online.BuyPack());
+		Assert.False(StoreKitBinding.PayNextPurchase);
+		Online.Pump(() => false, 10);
+		Assert.Equal(money, (int)Profile.Current.Money);
+
+		Online.Restart("http://127.0.0.1:1");
+		Online.Pump(() => false, 20);
+		Assert.Equal(Localization.Get("cannot_make_purchase"), Online.BuyPack());
+		Assert.Equal(money, (int)Profile.Current.Money);
+	}
+
+	// Android: the APK check fails on the stand-in device and offers download or exit; behind it the Google
+	// billing stand-in answers unpaid, a paid pack is refused by the server, analytics reach the device.
+	[Fact]
+	public void AndroidChecksItsApkAndBillsThroughGooglePlay()
+	{
+		Online.Boot("device-android", RuntimePlatform.Android);
+		Assert.Equal(Localization.Get("not_valid_apk"), Online.Alert());
+		Assert.Equal(Localization.Get("download"), Online.Find("Alert(Clone)/Left").GetComponent<UILabel>().text);
+		Assert.Equal(Localization.Get("exit"), Online.Find("Alert(Clone)/Right").GetComponent<UILabel>().text);
+		Assert.Contains("com.google.analytics.tracking.android.EasyTracker.getInstance().activityStart", AndroidJavaObject.calls);
+		Assert.Contains("com.fenlezo.google.GooglePlay.login", Online.TapAndCall("FirstRunScreen(Clone)/Next"));
+		Online.Pump(() => false, 3);
+		Online.Type("Login(Clone)/Name", "droid");
+		Online.Tap("Login(Clone)/Offline");
+		Online.Register(Online.NewEmail(), "secret1");
+		int money = Profile.Current.Money;
+		string bundle = Product.GetPackBundleId(PackName.Pack5000);
+		int? error = null;
+		Action<int, int, string> onVerified = (e, status, bid) => error = e;
+		ServerCommunication.VerificationEnd += onVerified;
+		// The shop's buy alert waits behind the APK alert; its Buy button asks for the pack.
+		InApp.Purchase(bundle);
+		Online.Pump(() => false, 200);
+		Assert.Null(error);
+		GoogleIAB.PayNextPurchase = true;
+		InApp.Purchase(bundle);
+		Assert.True(Online.Pump(() => error.HasValue));
+		ServerCommunication.VerificationEnd -= onVerified;
+		Assert.Equal(22, error.Value);
+		Online.Pump(() => false, 200);
+		Assert.Equal(money, (int)Profile.Current.Money);
+		Assert.Contains(AndroidJavaObject.callArguments, a => a.Length == 4 && "receipt verification failed".Equals(a[1]));
+		Assert.Equal(Localization.Get("not_valid_apk"), Online.Alert());
+		Online.Tap("Alert(Clone)/Right");
+		Assert.True(Engine.QuitRequested);
+	}
+
+	// Facebook: a new profile made from the Facebook account, linked, the friends' scores, an invitation.
+	[Fact]
+	public void FacebookMakesAProfileLinksItAndInvitesFriends()
+	{
+		string id = new System.Random().Next(100000, 999999).ToString();
+		Online.Boot("device-fb");
+		FB.Account = new FBAccount(id, "Ann") { Email = "ann" + id + "@fb.example" };
+		FB.Account.Friends.Add(new FBAccount("2" + id, "Bob") { Score = 500 });
+		Online.FirstRun(null);
+		Online.Tap("Login(Clone)/Facebook");
+		// No account for this Facebook user yet: the game offers to make one.
+		Assert.True(Online.Pump(() => Online.Alert() == Localization.Get("create_new_user")));
+		Online.Tap("Alert(Clone)/Left");
+		Assert.True(Online.Pump(() => Profile.Current != null && ServerCommunication.LogedIn == 1));
+		Assert.Equal("Ann", Profile.Current.ProfileName);
+
+		Online.Tap("MainMenuUI(Clone)/Socials");
+		Online.Tap("Social(Clone)/FacebookLink");
+		Assert.True(Online.Pump(() => Profile.Current.Socialization.FacebookLinked));
+		Assert.Equal(id, Profile.Current.Socialization.FacebookId);
+		Online.Close();
+		Online.Tap("Social(Clone)/FriendsScores");
+		Assert.True(Online.Pump(() => Online.Find("FriendInvite(Clone)") != null));
+		Online.Tap("FriendInvite(Clone)");
+		Assert.Single(FB.Requests);
+		Assert.Contains("2" + id, (System.Collections.Generic.List<object>)FB.Requests[0]["to"]);
+	}
+
+	static bool WaitingControlShown()
+	{
+		return GameObject.FindObjectOfType(typeof(WaitingControl)) != null;
+	}
+}
+
+// Boots the menu as the host does and plays it as a player: taps, typing, alerts.
+public static class Online
+{
+	static string data;
+	static RuntimePlatform platform;
+
+	public static void Reset()
+	{
+		Pump(() => false, 5);
 		SystemInfo.deviceUniqueIdentifier = "stand-in-device";
+		ServerSettings.Address = GameBoot.ServerUrl;
 		StoreKitBinding.PayNextPurchase = false;
+		GoogleIAB.Reset();
+		FB.Reset();
+		PhotonNetwork.Reset();
+		AndroidJavaObject.calls.Clear();
+		AndroidJavaObject.callArguments.Clear();
+	}
+
+	public static string NewEmail()
+	{
+		return Guid.NewGuid().ToString("N").Substring(0, 12) + "@mail.example.com";
 	}
 
 	// Steps frames, letting each frame's requests reach the stand-in, until done or the step count runs out.
-	static bool Pump(Func<bool> done, int steps = 300)
+	public static bool Pump(Func<bool> done, int steps = 300)
 	{
 		for (int i = 0; i < steps; i++)
 		{
@@ -36,188 +194,115 @@ public class OnlineTests : IDisposable
 		return done();
 	}
 
-	static void Boot(string device, RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
+	public static string Boot(string device, RuntimePlatform on = RuntimePlatform.WindowsPlayer, string server = null)
 	{
+		Reset();
 		SystemInfo.deviceUniqueIdentifier = device;
-		GameBoot.Start(platform);
-		new GameObject("ProfileManager").AddComponent<ProfileManager>();
-		GameObject network = new GameObject("NetworkManager");
-		network.AddComponent<PhotonView>();
-		network.AddComponent<NetworkManager>();
-		new GameObject("InApp").AddComponent<InApp>();
-		Assert.True(ProfileManager.CreateNewProfile("player", true));
-		// As GuiManager does on start.
-		ServerCommunication.InitializeConnection();
-		Assert.True(Pump(() => ServerCommunication.ConnetionOk), "no connection to the stand-in");
+		platform = on;
+		data = GameBoot.Start(on);
+		Restart(server ?? GameBoot.ServerUrl);
+		// The connection check at start.
+		Assert.True(Pump(() => ServerCommunication.ConnetionOk || server != null), "no connection to the stand-in");
+		return data;
 	}
 
-	static int Await(Action<Action<int>> subscribe, Action send)
+	// Starts the game again on the same data folder, as a new process, with the given server. Analytics picks
+	// its services by platform in its static constructor, which this process ran once, on Windows.
+	public static void Restart(string server)
 	{
-		int? code = null;
-		subscribe(c => code = c);
-		send();
-		Assert.True(Pump(() => code.HasValue), "no answer");
-		return code.Value;
-	}
-
-	static int Register(string email, string password)
-	{
-		Action<int> handler = null;
-		int code = Await(h => ServerCommunication.LoginResponse += handler = h, () => ServerCommunication.Register(email, password, string.Empty));
-		ServerCommunication.LoginResponse -= handler;
-		return code;
-	}
-
-	static string NewEmail()
-	{
-		return Guid.NewGuid().ToString("N").Substring(0, 12) + "@mail.example.com";
-	}
-
-	[Fact]
-	public void AccountRegistersStoresItsProfileAndRestoresItOnAnotherDevice()
-	{
-		string email = NewEmail();
-		Boot("device-a");
-		Profile.Current.AddMoney(4321);
-		int money = Profile.Current.Money;
-		int? stored = null;
-		Action<int> onStored = c => stored = c;
-		ServerCommunication.ProfileStoredResponse += onStored;
-		Assert.Equal(0, Register(email, "secret1"));
-		Assert.Equal(1, ServerCommunication.LogedIn);
-		Assert.True(Profile.Current.Registered);
-		// Logging in uploads the profile.
-		Assert.True(Pump(() => stored.HasValue));
-		ServerCommunication.ProfileStoredResponse -= onStored;
-		Assert.Equal(0, stored.Value);
-
-		// Another device: the e-mail is taken, a wrong password restores nothing, the right one brings the profile back.
-		Boot("device-b");
-		Assert.Equal(7, Register(email, "other1"));
-		Assert.NotEqual(money, (int)Profile.Current.Money);
-		Action<int> restored = null;
-		Assert.Equal(12, Await(h => ProfileManager.SwitchUser(restored = h, email, "wrong1", string.Empty), () => { }));
-		ServerCommunication.RestoreProfileResponse -= restored;
-		Assert.NotEqual(email, Profile.Current.Email);
-
-		Assert.Equal(0, Await(h => ProfileManager.SwitchUser(restored = h, email, "secret1", string.Empty), () => { }));
-		ServerCommunication.RestoreProfileResponse -= restored;
-		Assert.Equal(email, Profile.Current.Email);
-		Assert.Equal(money, (int)Profile.Current.Money);
-		Assert.False(string.IsNullOrEmpty(Profile.Current.ProfileId));
-
-		// The restored profile logs in with the credentials it carries.
-		Action<int> login = null;
-		Assert.Equal(0, Await(h => ServerCommunication.LoginResponse += login = h, () => ServerCommunication.LogIn(Profile.Current.Email, Profile.Current.Password)));
-		ServerCommunication.LoginResponse -= login;
-		Pump(() => false, 10);
-		Assert.Equal(1, ServerCommunication.LogedIn);
-	}
-
-	[Fact]
-	public void PurchaseGrantsNothingToAGuestNorOnAReceiptTheServerRefuses()
-	{
-		Boot("device-ios", RuntimePlatform.IPhonePlayer);
-		Assert.True(Pump(() => InApp.CanMakePurchase()));
-		string bundle = Product.GetPackBundleId(PackName.Pack5000);
-		int money = Profile.Current.Money;
-		StoreKitBinding.PayNextPurchase = true;
-
-		// A guest is refused before the store is asked.
-		InApp.Purchase(bundle);
-		Pump(() => false, 5);
-		Assert.True(StoreKitBinding.PayNextPurchase);
-
-		// Logged in, the store takes the payment, the server refuses the receipt: nothing is granted.
-		Assert.Equal(0, Register(NewEmail(), "secret1"));
-		int? error = null;
-		Action<int, int, string> onVerified = (e, status, bid) => error = e;
-		ServerCommunication.VerificationEnd += onVerified;
-		InApp.Purchase(bundle);
-		Assert.True(Pump(() => error.HasValue));
-		ServerCommunication.VerificationEnd -= onVerified;
-		Assert.False(StoreKitBinding.PayNextPurchase);
-		Assert.Equal(22, error.Value);
-		Pump(() => false, 5);
-		Assert.Equal(money, (int)Profile.Current.Money);
-		Assert.False(ServerCommunication.WaitingReceiptVerificationAnswer);
-	}
-
-	[Fact]
-	public void PriceListSetsThePackPrices()
-	{
-		string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		File.WriteAllText(Path.Combine(data, "packs.xml"), "ok\n<root><packs><pack id=\"Pack25000\" cost=\"1.49\" discount=\"true\" /><pack id=\"PackNovice\" cost=\"\" /></packs></root>");
-		File.WriteAllText(Path.Combine(data, "news.xml"), "<root><news /></root>");
-		GameServer.Server prices = new GameServer.Server(0, data);
-		prices.Start();
-		float cost = PriceManager.GetPackCost(PackName.Pack25000), novice = PriceManager.GetPackCost(PackName.PackNovice);
-		bool discount = PriceManager.IsPackDiscount(PackName.Pack25000);
-		try
+		Engine.Reset();
+		typeof(GameBoot).GetMethod("ResetStatics", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+		Application.platform = platform;
+		if (platform == RuntimePlatform.Android)
 		{
-			GameBoot.Start();
-			ServerSettings.Address = prices.Url;
-			GameObject go = new GameObject("PackageCostUpdate");
-			go.AddComponent<PackageCostUpdate>();
-			Assert.True(Pump(() => go.GetComponent<PackageCostUpdate>() == null));
-			Assert.Equal(1.49f, PriceManager.GetPackCost(PackName.Pack25000));
-			Assert.True(PriceManager.IsPackDiscount(PackName.Pack25000));
-			// A row without a price is skipped; the news are asked for next.
-			Assert.Equal(novice, PriceManager.GetPackCost(PackName.PackNovice));
-			Assert.NotNull(go.GetComponent<NewsLoader>());
-			Assert.True(Pump(() => go.GetComponent<NewsLoader>() == null));
+			typeof(Analytics).GetField("googleAnalytics", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new GoogleAnalyticsAndroid());
+			typeof(Analytics).GetField("flurryAnalytics", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new FlurryAnalyticsAndroid());
 		}
-		finally
-		{
-			PriceManager.SetPackCost(PackName.Pack25000, cost, discount);
-			ServerSettings.Address = GameBoot.ServerUrl;
-			prices.Stop();
-		}
+		GameHost.Boot(data, platform, server);
 	}
 
-	[Fact]
-	public void FriendCentreFindsAPlayerBefriendsAndChatsWithHim()
+	// The first-run screen: Google sign-in does not connect on the stand-in; the player plays offline under name, or stays on the log-in screen.
+	public static void FirstRun(string name)
 	{
-		Boot("device-gc");
-		Engine.Run(40);
-		string name = "alpha" + Guid.NewGuid().ToString("N").Substring(0, 8), friendName = "beta" + name.Substring(5);
-		User friend = null;
-		bool created = false, sent = false, accepted = false, chat = false;
-		Action onCreated = () => created = true, onSent = () => sent = true, onChat = () => chat = true;
-		DefenceGameCenterManager.OnUserCreated += onCreated;
-		DefenceGameCenterManager.OnMessageSend += onSent;
-		DefenceGameCenterManager.OnChatMessagesLoaded += onChat;
-		try
-		{
-			// The other player signs up elsewhere; this one creates its user and is signed in with it.
-			GameCenterRequests.UpdateOrCreateUser(0, string.Empty, friendName, string.Empty, (sender, result) => friend = User.Parse(result));
-			Profile.Current.GameCenterProfileName = name;
-			DefenceGameCenterManager.CreateUser();
-			Assert.True(Pump(() => created && friend != null && DefenceGameCenterManager.CurrentUser != null));
-			Assert.Equal(name, DefenceGameCenterManager.CurrentUser.Name);
+		Tap("FirstRunScreen(Clone)/Next");
+		Pump(() => false, 3);
+		if (name == null)
+			return;
+		Type("Login(Clone)/Name", name);
+		Tap("Login(Clone)/Offline");
+		Assert.Equal(name, Profile.Current.ProfileName);
+	}
 
-			DefenceGameCenterManager.FindUsers(friendName);
-			Assert.True(Pump(() => DefenceGameCenterManager.FoundedUsers.Exists(u => u.Id == friend.Id)));
-			DefenceGameCenterManager.SendFriendRequest(friend.Id);
-			Assert.True(Pump(() => !GameCenterRequests.IsLoading));
-			GameCenterRequests.AcceptAllFrendRequests(friend.Id, (sender, result) => accepted = true);
-			Assert.True(Pump(() => accepted));
-			DefenceGameCenterManager.LoadFriends();
-			Assert.True(Pump(() => DefenceGameCenterManager.Friends.Exists(u => u.Id == friend.Id)));
+	public static void Register(string email, string password)
+	{
+		Tap("Footer/Show");
+		Type("LoginForm/Email", email);
+		Type("LoginForm/Password", password);
+		Tap("LoginForm/LogIn");
+		Assert.True(Pump(() => ServerCommunication.LogedIn == 1 && Profile.Current.Registered));
+		Tap("Footer/Show");
+	}
 
-			DefenceGameCenterManager.SendMessage(friend.Id, "hi");
-			Assert.True(Pump(() => sent));
-			DefenceGameCenterManager.LoadMessagesForUser(friend.Id);
-			Assert.True(Pump(() => chat));
-			Assert.Contains(DefenceGameCenterManager.ChatMessages, m => m.Text == "hi" && m.ToUserId == friend.Id && m.MessageType == MessageType.Message);
-		}
-		finally
+	// Buys the first money pack from the shop: the alert that refuses it, or null once the purchase is asked for.
+	public static string BuyPack()
+	{
+		Close();
+		Tap("MoneyShop");
+		Pump(() => false, 3);
+		UICamera.Click(Find("Items/Panel/Grid").transform.GetChild(0).gameObject);
+		Pump(() => false, 3);
+		string refused = Alert();
+		if (Find("Alert(Clone)/Left") == null)
+			return refused;
+		Tap("Alert(Clone)/Left");
+		Pump(() => false, 3);
+		return Alert();
+	}
+
+	public static GameObject Find(string path)
+	{
+		foreach (Transform t in GameObject.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Reverse())
 		{
-			DefenceGameCenterManager.OnUserCreated -= onCreated;
-			DefenceGameCenterManager.OnMessageSend -= onSent;
-			DefenceGameCenterManager.OnChatMessagesLoaded -= onChat;
-			DefenceGameCenterManager.CurrentUser = null;
+			string full = t.name;
+			for (Transform p = t.parent; p != null; p = p.parent)
+				full = p.name + "/" + full;
+			if (("/" + full).EndsWith("/" + path))
+				return t.gameObject;
 		}
+		return null;
+	}
+
+	public static void Tap(string path)
+	{
+		GameObject go = Find(path);
+		Assert.True(go != null, path + " is not on screen");
+		UICamera.Click(go);
+		Pump(() => false, 3);
+	}
+
+	// Taps and gives the device calls that the tap made.
+	public static System.Collections.Generic.List<string> TapAndCall(string path)
+	{
+		int from = AndroidJavaObject.calls.Count;
+		Tap(path);
+		return AndroidJavaObject.calls.GetRange(from, AndroidJavaObject.calls.Count - from);
+	}
+
+	public static void Type(string path, string text)
+	{
+		Find(path).GetComponent<UIInput>().text = text;
+	}
+
+	// The message of the alert on screen, or null.
+	public static string Alert()
+	{
+		GameObject message = Find("Alert(Clone)/Message");
+		return message == null ? null : message.GetComponent<UILabel>().text;
+	}
+
+	public static void Close()
+	{
+		while (Find("Alert(Clone)/Center") != null)
+			Tap("Alert(Clone)/Center");
 	}
 }

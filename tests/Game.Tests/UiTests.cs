@@ -1,151 +1,27 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static MenuTests;
 
-// Screens through GuiManager and ContentPanel, built in code with the fields their prefabs set.
+// Screens through the booted menu's GuiManager, ContentPanel and alert.
 public class UiTests : IDisposable
 {
-	static Transform prefabs;
-	static AlertDialog alert;
-
-	// GuiManager never lets go of the state event; the shop keeps its tab. A logged error fails.
+	// The shop keeps its tab. A logged error fails.
 	public void Dispose()
 	{
-		if (alert == null)
-			return;
-		alert = null;
-		FieldInfo f = typeof(GameStateManager).GetField("OnGameStateChanged", BindingFlags.Static | BindingFlags.NonPublic);
-		var handlers = (Action)f.GetValue(null);
-		foreach (Delegate h in handlers.GetInvocationList())
-			if (h.Method.DeclaringType == typeof(GuiManager))
-				handlers -= (Action)h;
-		f.SetValue(null, handlers);
 		TabContainerShop.ActiveTab = TabElementType.weapon;
 		Assert.Equal(0, Debug.errorCount);
 	}
 
-	// T on an object of its own under parent (null: the scene); setup sets what Fill can't.
-	static T Make<T>(Transform parent, Action<T> setup = null) where T : Component
+	static AlertDialog Alert
 	{
-		var go = new GameObject(typeof(T).Name);
-		go.SetActive(false);
-		go.transform.parent = parent;
-		T c = go.AddComponent<T>();
-		if (setup != null)
-			setup(c);
-		Fill(c, go.transform);
-		go.SetActive(true);
-		return c;
-	}
-
-	// Each unset object, transform, engine or NGUI component field gets a child of its own.
-	static void Fill(Component c, Transform under)
-	{
-		foreach (FieldInfo f in c.GetType().GetFields())
-		{
-			Type t = f.FieldType;
-			if (f.GetValue(c) != null || t != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && (t.Assembly == typeof(UILabel).Assembly || typeof(UILocalize).IsAssignableFrom(t))))
-				continue;
-			var go = new GameObject(f.Name);
-			go.transform.parent = under;
-			if (typeof(UILocalize).IsAssignableFrom(t))
-				go.AddComponent<UILabel>();
-			Component v = t == typeof(GameObject) || t == typeof(Transform) ? go.transform : go.AddComponent(t);
-			Fill(v, go.transform);
-			f.SetValue(c, t == typeof(GameObject) ? (object)go : v);
-		}
-	}
-
-	static UILocalizeButton Button(AlertDialog a)
-	{
-		return Make<UILocalizeButton>(a.transform, b => b.gameObject.AddComponent<UILabel>());
-	}
-
-	static GameObject ContentPanelPrefab()
-	{
-		return Make<ContentPanel>(prefabs, cp =>
-		{
-			cp.ContainerGrid = Make<GridSlidable>(cp.transform, g =>
-			{
-				g.gameObject.AddComponent<BoxCollider>();
-				g.gameObject.AddComponent<UIDragObject>();
-				g.indicatorPrefab = Make<IndicatorElement>(prefabs).gameObject;
-				Fill(g, cp.transform);
-			});
-			cp.SettingsPanelPrefab = Make<SettingsContainer>(prefabs).gameObject;
-			cp.BigStagesInfoPrefab = Make<BigStagesContainer>(prefabs, b => b.Button = Make<BigStagesInfoButton>(b.transform)).gameObject;
-			cp.SmallStageInfoPrefab = Make<StageSmallContainer>(prefabs, s =>
-			{
-				s.Button = Make<BigStagesInfoButton>(s.transform);
-				s.StarFullSprite = s.StarEmptySprite = Make<UISprite>(prefabs).gameObject;
-			}).gameObject;
-			cp.TabContainerStorePanelPrefab = Make<TabContainerShop>(prefabs, s =>
-			{
-				s.ButtonTabPrefab = Make<TabElementButton>(prefabs).gameObject;
-				s.ElementsNameKeys = new List<string> { "weapons", "armor", "modifiers", "money" };
-				s.ElementsPrefabs = new List<TabElementType> { TabElementType.weapon, TabElementType.armor, TabElementType.modif, TabElementType.money };
-				Make<TabGridContainer>(s.transform, t =>
-				{
-					t.GridTransform = (t.Grid = Make<UIGrid>(t.transform)).transform;
-					t.TabElementGridPrefab = Make<TabGridElement>(prefabs).gameObject;
-					t.panel = Make<DraggablePanel>(t.transform).gameObject.AddComponent<UIPanel>();
-					t.ShopItemInfo = Make<ShopItemDetailedInfo>(t.transform, i => i.SliderControlPrefab = Make<SliderControl>(prefabs).gameObject);
-				});
-			}).gameObject;
-		}).gameObject;
-	}
-
-	// The menu on a phone, with a new profile.
-	static GuiManager Boot(Action beforeStart = null)
-	{
-		GameBoot.Start(RuntimePlatform.IPhonePlayer);
-		GameStateManager.ChangeGameState(GameState.Menu);
-		Debug.errorCount = 0;
-		new GameObject("ProfileManager").AddComponent<ProfileManager>();
-		ProfileManager.CreateNewProfile("player", true);
-		// What earlier tests asked of an absent GuiManager.
-		foreach (string name in new[] { "DelayInitializedScreens", "AlertBeforeInitDelayedParamsQueue" })
-		{
-			object v = typeof(GuiManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-			v.GetType().GetMethod("Clear").Invoke(v, null);
-		}
-		GuiManager.ClearNavigationHistory();
-		if (beforeStart != null)
-			beforeStart();
-
-		prefabs = new GameObject("Prefabs").transform;
-		prefabs.gameObject.SetActive(false);
-		// On a phone InputManager takes the scene's.
-		Make<Joystick>(null, j => j.enabled = false);
-		GuiManager gui = Make<GuiManager>(null, g =>
-		{
-			g.UseBGImage = false;
-			g.ContentPanelPrefab = ContentPanelPrefab();
-			g.SwitchWeaponsUIprefab = Make<WeaponsSwitchContainer>(prefabs).gameObject;
-			g.EmpEffectPrefab = Make<EmpEffect>(prefabs).gameObject;
-			g.AlertUiPrefab = Make<AlertDialog>(prefabs, a =>
-			{
-				a.buttonLeft = Button(a);
-				a.buttonCenter = Button(a);
-				a.buttonRigdth = Button(a);
-			}).gameObject;
-		});
-		alert = gui.GetComponentsInChildren<AlertDialog>(true)[0];
-		return gui;
+		get { return Find("Alert(Clone)").GetComponent<AlertDialog>(); }
 	}
 
 	static string L(string key)
 	{
 		return Localization.Get(key);
-	}
-
-	static void Enter(Component form, string field, string text)
-	{
-		foreach (FieldInfo f in form.GetType().GetFields())
-			if (f.FieldType == typeof(UIInput) && f.Name.Contains(field))
-				((UIInput)f.GetValue(form)).text = text;
 	}
 
 	// The login and profile forms refuse what RegexUtils refuses; a profile name may not carry the
@@ -162,87 +38,100 @@ public class UiTests : IDisposable
 			Assert.False(RegexUtils.IsValidProfileName(name));
 	}
 
-	// Each login button refuses a bad e-mail or a password under 4 letters; a profile asked for with
-	// neither is offered offline, and Yes makes it.
+	static void RefuseBadInput(GameObject button)
+	{
+		Transform inputs = button.transform.parent;
+		foreach (string[] bad in new[] { new[] { "ivan@", "secret", "invalid_email_caption" }, new[] { "ivan@mail.com", "abc", "invalid_pass_caption" } })
+		{
+			inputs.Find("Email").GetComponent<UIInput>().text = bad[0];
+			inputs.Find("Password").GetComponent<UIInput>().text = bad[1];
+			Click(button);
+			Assert.Equal(L(bad[2]), Alert.message.text);
+			Click(Alert.buttonCenter.gameObject);
+		}
+	}
+
+	// The first run's login page and, with a profile, the login form under the menu refuse a bad
+	// e-mail or a password under 4 letters.
 	[Fact]
 	public void LoginButtonsRefuseABadEmailOrAShortPassword()
 	{
-		Boot();
-		foreach (Component form in new Component[] { Make<ButtonLogIn>(null), Make<ButtonCreateorLogin>(null), Make<ButtonCreateProfile>(null), Make<ButtonRestoreProfile>(null) })
-		{
-			Enter(form, "rofile", "Ivan");
-			foreach (string[] bad in new[] { new[] { "ivan@", "secret", "invalid_email_caption" }, new[] { "ivan@mail.com", "abc", "invalid_pass_caption" } })
-			{
-				Enter(form, "mail", bad[0]);
-				Enter(form, "ass", bad[1]);
-				UICamera.Click(form.gameObject);
-				Assert.Equal(L(bad[2]), alert.message.text);
-				GuiManager.HideAlert();
-			}
-		}
-
-		var create = Make<ButtonCreateProfile>(null);
-		Enter(create, "rofile", "Ivan");
-		UICamera.Click(create.gameObject);
-		Assert.Equal(L("continue_without_online"), alert.message.text);
-		UICamera.Click(alert.buttonLeft.gameObject);
-		Assert.Equal("Ivan", Profile.Current.ProfileName);
-		Assert.Equal(GUIScreen.MainMenuScreen, GuiManager.CurrentScreen);
+		GameBoot.Start();
+		Pump();
+		Click("FirstRunScreen(Clone)/Next");
+		Transform page = Items<ButtonCreateorLogin>()[0].transform.parent;
+		RefuseBadInput(page.Find("LogIn").gameObject);
+		RefuseBadInput(page.Find("Restore").gameObject);
+		Assert.Null(Profile.Current);
+		page.Find("Name").GetComponent<UIInput>().text = "Ivan";
+		Click(page.Find("Offline").gameObject);
+		Click(GameObject.Find("LoginFormControl/Footer/Show"));
+		RefuseBadInput(GameObject.Find("LoginFormControl").transform.Find("Form/LoginForm/LogIn").gameObject);
+		Assert.False(Profile.Current.Registered);
 	}
 
-	// Alerts asked for before GuiManager starts or while one is open wait their turn; a button runs
-	// its action and hides the alert unless told not to, and the next one shows.
+	// An alert asked for while one is open waits its turn; a button runs its action and hides the
+	// alert unless told not to, and the next one shows.
 	[Fact]
 	public void AlertsShowInTurnAndRunTheirButtonsActions()
 	{
 		var ran = new List<string>();
-		Boot(() => GuiManager.ShowAlert("first_caption", "first", new[] { "Yes", "No" }, new Action[] { () => ran.Add("yes"), null }));
-		Assert.True(alert.gameObject.activeSelf);
-		Assert.Equal(L("first_caption").ToUpper(), alert.label.text);
-		Assert.Equal(L("first"), alert.message.text);
-		Assert.False(alert.buttonCenter.gameObject.activeSelf);
+		Start();
+		GuiManager.ShowAlert("first_caption", "first", new[] { "Yes", "No" }, new Action[] { () => ran.Add("yes"), null });
+		Assert.True(Alert.gameObject.activeSelf);
+		Assert.Equal(L("first_caption").ToUpper(), Alert.label.text);
+		Assert.Equal(L("first"), Alert.message.text);
+		Assert.False(Alert.buttonCenter.gameObject.activeSelf);
 
 		GuiManager.ShowAlert(null, "second");
-		Assert.Equal(L("first"), alert.message.text);
-		UICamera.Click(alert.buttonLeft.gameObject);
+		Assert.Equal(L("first"), Alert.message.text);
+		Click(Alert.buttonLeft.gameObject);
 		Assert.Equal(new[] { "yes" }, ran);
-		Assert.Equal(L("second"), alert.message.text);
-		Assert.False(alert.label.gameObject.activeSelf);
-		Assert.Equal(L("ok"), alert.buttonCenter.GetComponent<UILabel>().text);
-		UICamera.Click(alert.buttonCenter.gameObject);
-		Assert.False(alert.gameObject.activeSelf);
+		Assert.Equal(L("second"), Alert.message.text);
+		Assert.False(Alert.label.gameObject.activeSelf);
+		Assert.Equal(L("ok"), Alert.buttonCenter.GetComponent<UILabel>().text);
+		Click(Alert.buttonCenter.gameObject);
+		Assert.False(Alert.gameObject.activeSelf);
 
 		GuiManager.ShowAlert("third", "third", new[] { "ok" }, new Action[] { () => ran.Add("third") }, new[] { true });
-		UICamera.Click(alert.buttonCenter.gameObject);
+		Click(Alert.buttonCenter.gameObject);
 		Assert.Equal(new[] { "yes", "third" }, ran);
-		Assert.True(alert.gameObject.activeSelf);
+		Assert.True(Alert.gameObject.activeSelf);
 	}
 
-	// A new screen goes on the history (a repeated one once); HistoryBack and the back key step down
-	// it, and back on the main menu asks whether to quit.
+	static void Escape()
+	{
+		Input.SetKey(KeyCode.Escape, true);
+		Engine.Step();
+		Input.SetKey(KeyCode.Escape, false);
+		Engine.Run(2);
+	}
+
+	// A new screen goes on the history (a repeated one once); HistoryBack, the back key and one tap on
+	// Back each step down it once; back on the main menu asks whether to quit: No stays, Yes quits.
 	[Fact]
 	public void ScreensAndTheBackKeyWalkTheHistory()
 	{
-		GuiManager gui = Boot();
-		GameObject panel = gui.GetComponentsInChildren<ContentPanel>(true)[0].gameObject;
-		foreach (GUIScreen s in new[] { GUIScreen.MainMenuScreen, GUIScreen.CreateProfileScreen, GUIScreen.CreateProfileScreen, GUIScreen.EmailLoginScreen })
+		Start();
+		foreach (GUIScreen s in new[] { GUIScreen.SettingsScreeen, GUIScreen.CreateProfileScreen, GUIScreen.CreateProfileScreen, GUIScreen.EmailLoginScreen })
 			GuiManager.ShowGUIScreen(s);
 		GuiManager.HistoryBack();
 		Assert.Equal(GUIScreen.CreateProfileScreen, GuiManager.CurrentScreen);
+		Escape();
+		Assert.Equal(GUIScreen.SettingsScreeen, GuiManager.CurrentScreen);
+		Click("UpperStaticPanel(Clone)/Back");
+		Engine.Run(2);
+		Assert.Equal(GUIScreen.MainMenuScreen, GuiManager.CurrentScreen);
+		Assert.True(Find("MainMenuUI(Clone)").activeSelf);
+		Assert.False(Find("ContentPanel(Clone)").activeSelf);
+		Assert.False(Alert.gameObject.activeSelf);
 
-		for (int i = 0; i < 2; i++)
-		{
-			Input.SetKey(KeyCode.Escape, true);
-			Engine.Step();
-			Input.SetKey(KeyCode.Escape, false);
-			Engine.Run(2);
-			Assert.Equal(GUIScreen.MainMenuScreen, GuiManager.CurrentScreen);
-			Assert.True(gui.MainMenuUIPrefab.activeSelf);
-			Assert.False(panel.activeSelf);
-			Assert.Equal(i == 1, alert.gameObject.activeSelf);
-		}
-		Assert.Equal(L("Are_you_sure"), alert.message.text);
-		UICamera.Click(alert.buttonLeft.gameObject);
+		Escape();
+		Assert.Equal(L("Are_you_sure"), Alert.message.text);
+		Click(Alert.buttonRigdth.gameObject);
+		Assert.False(Alert.gameObject.activeSelf);
+		Click("UpperStaticPanel(Clone)/Back");
+		Click(Alert.buttonLeft.gameObject);
 		Assert.True(Engine.QuitRequested);
 	}
 
@@ -251,23 +140,24 @@ public class UiTests : IDisposable
 	[Fact]
 	public void ContentPanelFillsTheStageSettingsAndShopViews()
 	{
-		ContentPanel panel = Boot().GetComponentsInChildren<ContentPanel>(true)[0];
+		Start();
+		ContentPanel panel = Find("ContentPanel(Clone)").GetComponent<ContentPanel>();
 		GridSlidable grid = panel.ContainerGrid;
-		GuiManager.ShowGUIScreen(GUIScreen.ShowAllCampaignsScreen);
+		Click("MainMenuUI(Clone)/Campaign");
 		Assert.Single(grid.GetComponentsInChildren<BigStagesContainer>());
-		UICamera.Click(grid.RightArrow.gameObject);
+		Click(grid.RightArrow.gameObject);
 		var maps = panel.GetComponentsInChildren<BigStagesContainer>();
 		Assert.Equal(2, maps.Length);
-		UICamera.Click(maps[1].Button.gameObject);
+		Click(maps[1].Button.gameObject);
 		Assert.Equal(GUIScreen.ShowAllCampaignsScreen, GuiManager.CurrentScreen);
-		UICamera.Click(maps[0].Button.gameObject);
+		Click(maps[0].Button.gameObject);
 		Assert.Equal(GUIScreen.CampaignStagesScreen, GuiManager.CurrentScreen);
 		Assert.Equal(L("MapNameCamp_Alto").ToUpper(), panel.Header.text);
 		var stages = grid.GetComponentsInChildren<StageSmallContainer>();
 		Assert.Equal(Math.Min(6, MissionManager.AllMissions[0].CampaignStages.Count), stages.Length);
 		Assert.Equal(Vector3.zero, stages[0].Lock.transform.localScale);
 		Assert.Equal(Vector3.one, stages[1].Lock.transform.localScale);
-		UICamera.Click(stages[1].Button.gameObject);
+		Click(stages[1].Button.gameObject);
 		Assert.Equal(GUIScreen.CampaignStagesScreen, GuiManager.CurrentScreen);
 
 		GuiManager.ShowGUIScreen(GUIScreen.SettingsScreeen);
@@ -279,8 +169,7 @@ public class UiTests : IDisposable
 		Assert.Equal(Enum.GetValues(typeof(PlayersWeapons)).Length, tiles.childCount);
 		var tabs = shop.ButtonsTabElementsTransForm.GetComponentsInChildren<TabElementButton>();
 		Assert.Equal(4, tabs.Length);
-		UICamera.Click(tabs[3].gameObject);
-		Engine.Step();
+		Click(tabs[3].gameObject);
 		Assert.Equal(Enum.GetValues(typeof(PackName)).Length, tiles.childCount);
 		Assert.Equal(TabElementType.money, TabContainerShop.ActiveTab);
 	}
