@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -80,7 +81,14 @@ public static class GameBoot
 			}
 		}
 		foreach (Type t in rerun)
-			t.TypeInitializer.Invoke(null, null);
+		{
+			// reflection does not run a type initializer twice; a call from emitted code does
+			DynamicMethod call = new DynamicMethod("rerun", null, Type.EmptyTypes, t, true);
+			ILGenerator il = call.GetILGenerator();
+			il.Emit(OpCodes.Call, t.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			((Action)call.CreateDelegate(typeof(Action)))();
+		}
 		// events last, as the static constructors left them once
 		foreach (KeyValuePair<FieldInfo, object> pair in statics)
 			if (!pair.Key.IsInitOnly && typeof(Delegate).IsAssignableFrom(pair.Key.FieldType))

@@ -7,6 +7,11 @@ using static MenuTests;
 // Screens through the booted menu's GuiManager, ContentPanel and alert.
 public class UiTests : IDisposable
 {
+	public UiTests()
+	{
+		Debug.errorCount = 0;
+	}
+
 	// The shop keeps its tab. A logged error fails.
 	public void Dispose()
 	{
