@@ -696,6 +696,7 @@ public class MissionManager : UnityBehaviour
                         }
                         else
                         {
+                            NetworkManager.Instance.CreateGame(AllMissions[2].SurvivalStages.IndexOf(DelayLoadStageInfo));
                             Init();
                         }
                     }
@@ -1163,6 +1164,10 @@ public class MissionManager : UnityBehaviour
                         Profile.Current.AddSupport(support.Key, IsCampaign);
                     }
                 }
+            }
+            else
+            {
+                WeaponManager.SetWeapon(Profile.Current.LastUsedWeapon);
             }
 			if (Profile.Current.InstalledShield != null)
             {

@@ -87,6 +87,7 @@ public class ProfileManager : UnityBehaviour
             Debug.LogError("Error: can't save profile: " + e.Message + Environment.NewLine + e.StackTrace);           
         }
         PlayerPrefs.Save();
+        CloudBackupService.BackUp();
     }
 
     //delete a saved profile

@@ -63,7 +63,7 @@ public static class Version
     {
         switch (Application.platform)
         {
-            case RuntimePlatform.Android: device = Device.Android; break;
+            case RuntimePlatform.Android: device = PredefinedAndroidDevice; break;
             case RuntimePlatform.IPhonePlayer: break;
             case RuntimePlatform.WindowsPlayer:
             case RuntimePlatform.WindowsWebPlayer:

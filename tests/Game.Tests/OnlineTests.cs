@@ -101,6 +101,11 @@ public class OnlineTests : IDisposable
 		Online.Type("Login(Clone)/Name", "droid");
 		Online.Tap("Login(Clone)/Offline");
 		Online.Register(Online.NewEmail(), "secret1");
+		// The saved profile asks for a cloud backup; the social screen's Google Play buttons.
+		Assert.Contains("com.drasalor.ubh.DrasalorBackupAgent.requestBackup", AndroidJavaObject.calls);
+		Online.Tap("MainMenuUI(Clone)/Socials");
+		Assert.Contains("com.fenlezo.google.GooglePlay.showAchievements", Online.TapAndCall("Social(Clone)/Achievements"));
+		Assert.Contains("com.fenlezo.google.GooglePlay.showScores", Online.TapAndCall("Social(Clone)/Leaderboards"));
 		int money = Profile.Current.Money;
 		string bundle = Product.GetPackBundleId(PackName.Pack5000);
 		int? error = null;

@@ -188,7 +188,7 @@ namespace UnityEngine
 		static bool Runs(Component c)
 		{
 			Behaviour b = c as Behaviour;
-			return !c.destroyed && c.awoken && b != null && b.enabledRaw && c.owner.activeInHierarchy;
+			return !c.destroyed && !c.doomed && !c.owner.doomed && c.awoken && b != null && b.enabledRaw && c.owner.activeInHierarchy;
 		}
 
 		static void RunStarts()
@@ -407,6 +407,9 @@ namespace UnityEngine
 
 		internal static void ScheduleDestroy(Object obj, float t)
 		{
+			// as in Unity, what is destroyed this frame gets no more Start or Update
+			if (t <= 0f)
+				obj.doomed = true;
 			destroys.Add(new PendingDestroy { Target = obj, At = Time.time + t });
 		}
 

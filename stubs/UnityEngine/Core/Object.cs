@@ -18,6 +18,7 @@ namespace UnityEngine
 	public class Object
 	{
 		internal bool destroyed;
+		internal bool doomed;
 		string objectName = "";
 
 		public HideFlags hideFlags { get; set; }
@@ -134,6 +135,7 @@ namespace UnityEngine
 		{
 			Object copy = (Object)MemberwiseClone();
 			copy.destroyed = false;
+			copy.doomed = false;
 			return copy;
 		}
 	}

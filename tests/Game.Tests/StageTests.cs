@@ -1,0 +1,161 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// A stage as a player plays it: the host's boot, the map, the stage, the briefing, play.
+public class StageTests
+{
+	static void Play(string mode = "Campaign", int map = 0, int stage = 0)
+	{
+		MenuTests.Start();
+		MenuTests.Click("MainMenuUI(Clone)/" + mode);
+		MenuTests.Click(MenuTests.Items<BigStagesContainer>()[map].Button.gameObject);
+		if (mode != "Infinity")
+			MenuTests.Click(MenuTests.Items<StageSmallContainer>()[stage].Button.gameObject);
+		MenuTests.Click(MenuTests.Items<ButtonPlayStage>().First(b => b.playAction == PlayAction.StartOver).gameObject);
+	}
+
+	[Fact]
+	public void CampaignStageLoadsBehindTheLoadingScreenAndWaitsForTheClick()
+	{
+		Play();
+		Engine.Run(3);
+		Assert.Equal((int)Level.Level0, Application.loadedLevel);
+		Assert.Equal(GameState.WaitingUserForStartLevel, GameStateManager.CurrentState);
+		Assert.True(MenuTests.Find("LoadingScreen(Clone)/ClickToContinue").activeInHierarchy);
+		Tap();
+		Assert.Equal(GameState.InGame, GameStateManager.CurrentState);
+		Assert.Null(MenuTests.Find("LoadingScreen(Clone)"));
+	}
+
+	// A tap anywhere: the mouse down one frame.
+	static void Tap()
+	{
+		Input.SetMouseButton(0, true);
+		Engine.Step();
+		Input.SetMouseButton(0, false);
+		Engine.Step();
+	}
+
+	[Fact]
+	public void PauseStopsTheGameResumeGoesOnAndMenuLeavesTheStage()
+	{
+		Play();
+		Engine.Run(3);
+		Tap();
+		MenuTests.Click("IngameUI(Clone)/Pause");
+		Engine.Run(2);
+		Assert.Equal(GameState.OnPause, GameStateManager.CurrentState);
+		Assert.Equal(0f, global::Time.timeScale);
+		MenuTests.Click("EscMenu(Clone)/Resume");
+		Engine.Run(2);
+		Assert.Equal(GameState.InGame, GameStateManager.CurrentState);
+		MenuTests.Click("IngameUI(Clone)/Pause");
+		Engine.Run(2);
+		MenuTests.Click("EscMenu(Clone)/Menu");
+		Engine.Run(5);
+		Assert.Equal((int)Level.Menu, Application.loadedLevel);
+		Assert.Equal(GameState.Menu, GameStateManager.CurrentState);
+		Assert.True(MenuTests.Find("MainMenuUI(Clone)").activeSelf);
+	}
+
+	// Every unit that shows dies, until the stage ends or the frames run out.
+	static bool Fight(int frames = 20000)
+	{
+		bool ended = Engine.RunUntil(() =>
+		{
+			if (MissionManager.CurrentWave != null)
+				foreach (UnitBase unit in MissionManager.CurrentWave.AliveUnits.ToArray())
+					if (!unit.IsDead && unit.gameObject.activeInHierarchy)
+						unit.Die(0);
+			return GameStateManager.CurrentState == GameState.StageComplete;
+		}, frames);
+		Engine.Step();
+		return ended;
+	}
+
+	[Fact]
+	public void WonStagePaysItsRewardsAndStarsAndOpensTheNextStageWhichNextStarts()
+	{
+		Play();
+		Engine.Run(3);
+		Tap();
+		Profile p = Profile.Current;
+		long money = p.Money, exp = p.Experience;
+		StageInformation stage = MissionManager.CurrentStageInfo;
+		Assert.True(Fight());
+		Assert.True(MenuTests.Find("StageComplete(Clone)").activeInHierarchy);
+		Assert.True(p.Money > money);
+		Assert.True(p.Experience > exp);
+		Assert.True(p.IsStageOpened(Level.Level0, 1, true));
+		Assert.Equal(stage.stageBonuses.Count, MenuTests.Find("StageComplete(Clone)/Stars").transform.childCount);
+		MenuTests.Click("StageComplete(Clone)/Next");
+		MenuTests.Click(MenuTests.Items<ButtonPlayStage>().First(b => b.playAction == PlayAction.StartOver).gameObject);
+		Engine.Run(3);
+		Assert.Equal(1, MissionManager.CurrentStageInfo.stageIndex);
+		Assert.Equal(GameState.WaitingUserForStartLevel, GameStateManager.CurrentState);
+		Assert.Equal(0, Debug.errorCount);
+	}
+
+	[Fact]
+	public void LostStageOffersRetryWhichLoadsItAgain()
+	{
+		Play();
+		Engine.Run(3);
+		Tap();
+		StageInformation stage = MissionManager.CurrentStageInfo;
+		foreach (ObjectiveForEnemy turret in UnityEngine.Object.FindObjectsOfType(typeof(ObjectiveForEnemy)).Cast<ObjectiveForEnemy>().Where(o => o.IsTurret).ToArray())
+			turret.Hit(turret.MaxHp * 10);
+		Engine.Run(3);
+		Assert.Equal(GameState.StageComplete, GameStateManager.CurrentState);
+		Assert.False(Profile.Current.IsStageOpened(Level.Level0, 1, true));
+		MenuTests.Click("StageFailed(Clone)/Retry");
+		Engine.Run(3);
+		Assert.Same(stage, MissionManager.CurrentStageInfo);
+		Assert.Equal(GameState.WaitingUserForStartLevel, GameStateManager.CurrentState);
+	}
+
+	// Survival stages pay for each kill; the endless stage never runs out of waves.
+	[Fact]
+	public void SurvivalPaysEachKillAndTheEndlessStageKeepsLaunchingWaves()
+	{
+		Play("Survival");
+		Engine.Run(3);
+		Tap();
+		Assert.False(MissionManager.CurrentStageInfo.isCampaignStage);
+		long money = Profile.Current.Money;
+		Assert.True(Engine.RunUntil(() => MissionManager.CurrentWave.AliveUnitsNow.Count > 0, 100));
+		MissionManager.CurrentWave.AliveUnitsNow.First().Die(0);
+		Assert.True(Profile.Current.Money > money);
+
+		Play("Infinity");
+		Engine.Run(3);
+		Tap();
+		Assert.True(MissionManager.CurrentStageInfo.isTimekillerStage);
+		InfinityWave wave = Assert.IsType<InfinityWave>(MissionManager.CurrentWave);
+		Assert.False(Fight(3000));
+		Assert.True(wave.currentGroup > 3);
+	}
+
+	[Fact]
+	public void TutorialRunsItsLessonsToTheEndAndCompletesIt()
+	{
+		MenuTests.Start();
+		MenuTests.Click("MainMenuUI(Clone)/Education");
+		MenuTests.Click(MenuTests.Items<ButtonPlayStage>().First(b => b.playAction == PlayAction.StartOver).gameObject);
+		Engine.Run(3);
+		Assert.Equal((int)Level.Level0_Education, Application.loadedLevel);
+		Tap();
+		Assert.Same(TrainingManager.Instance, UnityEngine.Object.FindObjectOfType(typeof(TrainingManager)));
+		// the lessons run by time to the marked target, whose death brings the wave that the last lessons hold
+		Assert.True(Engine.RunUntil(() => MissionManager.skipLastWaveMessage, 5000));
+		Assert.True(GameObject.Find("CircleAndArrow(Clone)").activeSelf);
+		Assert.False(Fight(10));
+		Assert.True(Engine.RunUntil(() => MissionManager.skipNextWave, 5000));
+		Assert.True(Fight());
+		Assert.True(Profile.Current.ProfileTutorialComplete);
+		Assert.Null(TrainingManager.Instance.CurrentTrainingEvent);
+		Assert.True(MenuTests.Find("StageComplete(Clone)/Training").activeInHierarchy);
+		Assert.False(MenuTests.Find("StageComplete(Clone)/Next").activeInHierarchy);
+	}
+}

@@ -1,0 +1,281 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The turret's fight in a stage started as the game starts it: the menu, LoadStage, the loading screen's click.
+public class TurretTests
+{
+	static Turret Play(int stage = 0, RuntimePlatform platform = RuntimePlatform.WindowsPlayer, int mission = 0)
+	{
+		GameBoot.Start(platform);
+		Assert.True(ProfileManager.CreateNewProfile("player", true));
+		MissionManager.LoadStage(MissionManager.AllMissions[mission].CampaignStages[stage]);
+		Engine.Run(3);
+		// the loading screen's click: a tap on a phone
+		if (platform == RuntimePlatform.Android)
+			Tap(Vector2.zero);
+		else
+		{
+			Input.SetMouseButton(0, true);
+			Engine.Step();
+			Input.SetMouseButton(0, false);
+			Engine.Step();
+		}
+		Assert.Equal(GameState.InGame, GameStateManager.CurrentState);
+		return TurretHelper.SelectedTurret;
+	}
+
+	// A wave's unit held on the current weapon's line of fire, a hundred metres off.
+	static UnitBase InSight()
+	{
+		UnitBase unit = MissionManager.CurrentWave.AliveUnitsNow.First(u => u.IsActive);
+		Transform weapon = TurretHelper.SelectedTurret.CurrentWeapon.transform;
+		unit.Transform.position += weapon.position + weapon.forward * 100 - unit.collider.bounds.center;
+		return unit;
+	}
+
+	[Fact]
+	public void EveryWeaponFiresHitsAUnitAndReloads()
+	{
+		try
+		{
+			Turret turret = Play();
+			foreach (PlayersWeapons type in System.Enum.GetValues(typeof(PlayersWeapons)))
+			{
+				Profile.Current.AddCampaignWeapons(type, 0);
+				WeaponManager.ReInitWeapon(type);
+				WeaponManager.SetWeapon(type);
+				Assert.True(Engine.RunUntil(() => turret.CurrentWeapon.WeaponType == type && !Turret.IsSwitchingWeaponNow, 600), type + " installed");
+				Weapon weapon = turret.CurrentWeapon;
+				UnitBase unit = InSight();
+				float health = unit.Health;
+				int bullets = weapon.BulletsCount;
+				Input.SetMouseButton(0, true);
+				Assert.True(Engine.RunUntil(() => { InSight(); return unit.Health < health || unit.IsDead; }, 300), type + " hits");
+				Assert.True(weapon.BulletsCount < bullets, type + " shoots");
+				if (type == PlayersWeapons.VRTX)
+				{
+					// fed by the shield's energy: no magazine
+					Input.SetMouseButton(0, false);
+					continue;
+				}
+				Assert.True(Engine.RunUntil(() => weapon.ReloadingTimeoutPercent < 1, 3000), type + " reloads");
+				Input.SetMouseButton(0, false);
+				Assert.True(Engine.RunUntil(() => weapon.BulletsCount == bullets, 900), type + " reloaded");
+			}
+		}
+		finally
+		{
+			Input.Reset();
+			global::Time.timeScale = 0;
+		}
+	}
+
+	static void Tap(Vector2 at, int frames = 1)
+	{
+		Input.SetTouches(new Touch(1, at, TouchPhase.Began) { tapCount = 1 });
+		Engine.Run(frames);
+		Input.SetTouches();
+		Engine.Step();
+	}
+
+	[Fact]
+	public void TheTurretAimsByMouseAndByTheTouchStickAndZoomsByRightClickOrACentreTap()
+	{
+		try
+		{
+			foreach (RuntimePlatform platform in new[] { RuntimePlatform.WindowsPlayer, RuntimePlatform.Android })
+			{
+				Play(0, platform);
+				Transform view = GameViewCamera.MainCameraTransform;
+				Vector3 forward = view.forward;
+				float fov = GameViewCamera.Camera.fieldOfView;
+				if (platform == RuntimePlatform.Android)
+				{
+					Vector3 stick = UICamera.mainCamera.WorldToScreenPoint(((Joystick)Object.FindObjectOfType(typeof(Joystick))).transform.position);
+					// a drag on the stick, which the stand-in's scene puts at the screen's centre: no tap there
+					Input.SetTouches(new Touch(0, new Vector2(stick.x + 50, stick.y - 30), TouchPhase.Moved) { tapCount = 0 });
+					Engine.Run(15);
+					Input.SetTouches();
+					Engine.Step();
+				}
+				else
+				{
+					Input.SetAxis("Horizontal", 1);
+					Input.SetAxis("Vertical", -1);
+					Engine.Run(15);
+					Input.SetAxis("Horizontal", 0);
+					Input.SetAxis("Vertical", 0);
+				}
+				Assert.True(view.forward.x > forward.x + 0.01f, platform + " turns right");
+				Assert.True(view.forward.y > forward.y + 0.01f, platform + " turns up");
+
+				Assert.Equal(ZoomState.None, InputManager.CurrentZoomState);
+				if (platform == RuntimePlatform.Android)
+					Tap(new Vector2(Screen.width / 2, Screen.height / 2));
+				else
+				{
+					Input.SetMouseButton(1, true);
+					Engine.Step();
+					Input.SetMouseButton(1, false);
+					Engine.Step();
+				}
+				Assert.Equal(ZoomState.x2, InputManager.CurrentZoomState);
+				Assert.True(GameViewCamera.Camera.fieldOfView < fov, platform + " zooms");
+				Input.Reset();
+			}
+		}
+		finally
+		{
+			Input.Reset();
+			global::Time.timeScale = 0;
+		}
+	}
+
+	[Fact]
+	public void ZAndXSwitchToTheStagesNextAndPreviousWeapon()
+	{
+		try
+		{
+			Turret turret = Play();
+			Assert.Equal(PlayersWeapons.RPK, turret.CurrentWeapon.WeaponType);
+			foreach (PlayersWeapons next in new[] { PlayersWeapons.M2, PlayersWeapons.RPK })
+			{
+				KeyCode key = next == PlayersWeapons.M2 ? KeyCode.Z : KeyCode.X;
+				Input.SetKey(key, true);
+				Engine.Step();
+				Input.SetKey(key, false);
+				Assert.True(Turret.IsSwitchingWeaponNow);
+				Assert.True(Engine.RunUntil(() => !Turret.IsSwitchingWeaponNow, 300));
+				Assert.Equal(next, turret.CurrentWeapon.WeaponType);
+			}
+		}
+		finally
+		{
+			Input.Reset();
+			global::Time.timeScale = 0;
+		}
+	}
+
+	[Fact]
+	public void UnitsFollowTheirRoutesIntoTheTriggersAndCraftTheBuildingOrEngageTheSector()
+	{
+		int engaged = 0;
+		System.Action onEngaged = () => engaged++;
+		try
+		{
+			Play(0);
+			Vector3[] start = MissionManager.CurrentWave.AliveUnitsNow.Select(u => u.Transform.position).ToArray();
+			Engine.Run(60);
+			Assert.All(MissionManager.CurrentWave.AliveUnitsNow.Zip(start, (u, p) => (u.Transform.position - p).magnitude), d => Assert.True(d > 1));
+			// the second wave's engineers craft the workshop's jammer
+			foreach (UnitBase unit in MissionManager.CurrentWave.AliveUnits.ToArray())
+				unit.Die(0);
+			Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType(typeof(GroundUnitBuilding)).Cast<GroundUnitBuilding>().Any(b => b.Builded), 30 * 300), "crafted");
+
+			// the next stage's breach: any unit entering it engages the sector
+			Play(1);
+			MissionManager.OnSectorEngaged += onEngaged;
+			Assert.True(Engine.RunUntil(() => engaged > 0, 30 * 300), "engaged");
+		}
+		finally
+		{
+			MissionManager.OnSectorEngaged -= onEngaged;
+			global::Time.timeScale = 0;
+		}
+	}
+
+	[Fact]
+	public void EnemyFireHitsTheShieldAndThenTheTurret()
+	{
+		try
+		{
+			Turret turret = Play(0);
+			ObjectiveForEnemy objective = turret.GetComponent<ObjectiveForEnemy>();
+			Shield shield = Profile.Current.InstalledShield;
+			Assert.NotNull(shield);
+			float hp = shield.HP;
+			Assert.True(Engine.RunUntil(() => shield.HP < hp, 30 * 300), "shield hit");
+			Assert.Equal(objective.MaxHp, objective.AimHitPoints);
+			Assert.True(Engine.RunUntil(() => objective.AimHitPoints < objective.MaxHp, 30 * 600), "turret hit");
+		}
+		finally
+		{
+			global::Time.timeScale = 0;
+		}
+	}
+
+	[Fact]
+	public void TheSecondWavesHelicopterAttacksTheTurret()
+	{
+		try
+		{
+			// (Level1's President ship cruises its water bounds, further than its gun's 1000 m from the turret)
+			Play(0);
+			foreach (UnitBase unit in MissionManager.CurrentWave.AliveUnits.ToArray())
+				unit.Die(0);
+			Assert.True(Engine.RunUntil(() => MissionManager.CurrentWaveIndex == 1, 300));
+			Shield shield = Profile.Current.InstalledShield;
+			float hp = shield.HP;
+			// the wave's ground units die as they come: only the Apache's fire reaches the shield
+			Assert.True(Engine.RunUntil(() =>
+			{
+				// a stage helper pauses the game till its Ok is tapped
+				if (GameStateManager.CurrentState == GameState.ActivePause)
+					UICamera.Click(MenuTests.Find("BBHelper(Clone)/Ok"));
+				foreach (UnitBase unit in MissionManager.CurrentWave.AliveUnitsNow.Where(u => u.UnitType != UnitName.Apache && u.IsActive).ToArray())
+					unit.Die(0);
+				return shield.HP < hp;
+			}, 30 * 300));
+			Assert.Contains(MissionManager.CurrentWave.AliveUnitsNow, u => u.UnitType == UnitName.Apache);
+		}
+		finally
+		{
+			global::Time.timeScale = 0;
+		}
+	}
+
+	[Fact]
+	public void EveryAirSupportStrikeLaunchesFromTheTargetingModeAndSpendsItsCooldownOrOneConsumable()
+	{
+		try
+		{
+			Play(0);
+			float cooldown = 0;
+			foreach (AircraftSupportWeaponType type in System.Enum.GetValues(typeof(AircraftSupportWeaponType)))
+			{
+				bool consumable = AircraftSupportManager.IsConsumableSupport(type);
+				if (consumable)
+					Profile.Current.AddSupport(type, 2, true);
+				else
+					Profile.Current.AddSupport(type, true);
+				int count = Profile.Current.ConsumableSupportCount(type, true);
+				MenuTests.Click("IngameUI(Clone)/AircraftTargeting");
+				Assert.True(Engine.RunUntil(() => GameStateManager.CurrentState == GameState.AircraftTargetingMode, 300), type + " targeting");
+				MenuTests.Click("AircraftWeaponsUI(Clone)/" + type);
+				Assert.Single(AircraftSupportManager.LaunchedWeapons[type]);
+				if (consumable)
+				{
+					Assert.Equal(count - 1, Profile.Current.ConsumableSupportCount(type, true));
+					Input.SetKey(KeyCode.Escape, true);
+					Engine.Step();
+					Input.SetKey(KeyCode.Escape, false);
+				}
+				else
+				{
+					CooldownControl cd = MenuTests.Find("AircraftWeaponsUI(Clone)/" + type).GetComponent<CooldownControl>();
+					Assert.True(cd.StartCd && !cd.EnabledForClick, type + " cools down");
+					cooldown = Mathf.Max(cooldown, AircraftSupportManager.GetAircraftWeaponInfo(type).CoolDown);
+				}
+				Assert.True(Engine.RunUntil(() => GameStateManager.CurrentState == GameState.InGame, 300), type + " back");
+			}
+			Engine.Run((int)(cooldown * 30) + 30);
+			Assert.All(ButtonSupportWeapon.cdControls, cd => Assert.True(cd.EnabledForClick, cd.WeaponType + " ready"));
+		}
+		finally
+		{
+			Input.Reset();
+			global::Time.timeScale = 0;
+		}
+	}
+}
