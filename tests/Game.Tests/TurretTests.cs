@@ -210,7 +210,6 @@ public class TurretTests
 	{
 		try
 		{
-			// (Level1's President ship cruises its water bounds, further than its gun's 1000 m from the turret)
 			Play(0);
 			foreach (UnitBase unit in MissionManager.CurrentWave.AliveUnits.ToArray())
 				unit.Die(0);
@@ -228,6 +227,28 @@ public class TurretTests
 				return shield.HP < hp;
 			}, 30 * 300));
 			Assert.Contains(MissionManager.CurrentWave.AliveUnitsNow, u => u.UnitType == UnitName.Apache);
+		}
+		finally
+		{
+			global::Time.timeScale = 0;
+		}
+	}
+
+	[Fact]
+	public void TheShipsGunReachesTheTurretFromItsWater()
+	{
+		try
+		{
+			// Level1's last stage: its second wave is the President ship
+			Play(2, mission: 1);
+			foreach (UnitBase unit in MissionManager.CurrentWave.AliveUnits.ToArray())
+				unit.Die(0);
+			Assert.True(Engine.RunUntil(() => MissionManager.CurrentWaveIndex == 1, 300));
+			Assert.Equal(UnitName.President, Assert.Single(MissionManager.CurrentWave.AliveUnits).UnitType);
+			Shield shield = Profile.Current.InstalledShield;
+			float hp = shield.HP;
+			// its water is in the gun's range of the turret: it fires within half a minute
+			Assert.True(Engine.RunUntil(() => shield.HP < hp, 30 * 30), "shield hit");
 		}
 		finally
 		{
