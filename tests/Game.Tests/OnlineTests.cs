@@ -86,6 +86,27 @@ public class OnlineTests : IDisposable
 		Assert.Equal(money, (int)Profile.Current.Money);
 	}
 
+	// Android, on a device signed in to Google Play: the first run's Next signs in through it, and the game
+	// makes the account's profile on the game server.
+	[Fact]
+	public void GooglePlaySignInMakesTheAccountsProfile()
+	{
+		string account = "gamer" + new System.Random().Next(100000, 999999);
+		AndroidJavaClass.googlePlayAccount = account;
+		try
+		{
+			Online.Boot("device-gp", RuntimePlatform.Android);
+			Online.Tap("FirstRunScreen(Clone)/Next");
+			Assert.True(Online.Pump(() => Profile.Current != null && Profile.Current.Email == account + "@gp"));
+			Assert.Equal(account, Profile.Current.ProfileName);
+			Assert.True(GooglePlay.IsReady());
+		}
+		finally
+		{
+			AndroidJavaClass.googlePlayAccount = null;
+		}
+	}
+
 	// Android: the APK check fails on the stand-in device and offers download or exit; behind it the Google
 	// billing stand-in answers unpaid, a paid pack is refused by the server, analytics reach the device.
 	[Fact]
