@@ -86,10 +86,10 @@ public class OnlineTests : IDisposable
 		Assert.Equal(money, (int)Profile.Current.Money);
 	}
 
-	// Android, on a device signed in to Google Play: the first run's Next signs in through it, and the game
-	// makes the account's profile on the game server.
+	// Android, on a device signed in to Google Play: the first run's Next signs in through it, the game
+	// makes the account's profile on the game server, and achievements go to Google Play.
 	[Fact]
-	public void GooglePlaySignInMakesTheAccountsProfile()
+	public void GooglePlaySignInMakesTheAccountsProfileAndTakesItsAchievements()
 	{
 		string account = "gamer" + new System.Random().Next(100000, 999999);
 		AndroidJavaClass.googlePlayAccount = account;
@@ -99,7 +99,9 @@ public class OnlineTests : IDisposable
 			Online.Tap("FirstRunScreen(Clone)/Next");
 			Assert.True(Online.Pump(() => Profile.Current != null && Profile.Current.Email == account + "@gp"));
 			Assert.Equal(account, Profile.Current.ProfileName);
-			Assert.True(GooglePlay.IsReady());
+			// an achievement earned while signed in reaches Google Play
+			AchievementHelper.ProcessStrikeKillAchievemnts(PlayersWeapons.IWS2000, UnitName.Apache);
+			Assert.Contains(AndroidJavaObject.callArguments, a => a.Length == 1 && "ACHIEVEMENT_ID_ANTIAIRCRAFTER".Equals(a[0]));
 		}
 		finally
 		{
