@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using ServerConnection;
 using UnityEngine;
 using Xunit;
@@ -227,26 +226,16 @@ public static class Online
 		Reset();
 		SystemInfo.deviceUniqueIdentifier = device;
 		platform = on;
-		data = GameBoot.Start(on);
-		Restart(server ?? GameBoot.ServerUrl);
+		data = GameBoot.Start(on, null, server ?? GameBoot.ServerUrl);
 		// The connection check at start.
 		Assert.True(Pump(() => ServerCommunication.ConnetionOk || server != null), "no connection to the stand-in");
 		return data;
 	}
 
-	// Starts the game again on the same data folder, as a new process, with the given server. Analytics picks
-	// its services by platform in its static constructor, which this process ran once, on Windows.
+	// Starts the game again on the same data folder, as a new process, with the given server.
 	public static void Restart(string server)
 	{
-		Engine.Reset();
-		typeof(GameBoot).GetMethod("ResetStatics", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-		Application.platform = platform;
-		if (platform == RuntimePlatform.Android)
-		{
-			typeof(Analytics).GetField("googleAnalytics", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new GoogleAnalyticsAndroid());
-			typeof(Analytics).GetField("flurryAnalytics", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new FlurryAnalyticsAndroid());
-		}
-		GameHost.Boot(data, platform, server);
+		GameBoot.Start(platform, data, server);
 	}
 
 	// The first-run screen: Google sign-in does not connect on the stand-in; the player plays offline under name, or stays on the log-in screen.
