@@ -9,7 +9,7 @@ public static class GameHost
 	{
 		return new List<SceneSetup>
 		{
-			new SceneSetup("Menu", "Scenes/Menu/GameContent", "Scenes/Menu/MainCamera", "Scenes/Menu/AudioManager", "Scenes/Menu/InputManager", "Scenes/Menu/ProfileManager", "Scenes/Menu/UICamera", "Scenes/Menu/NetworkManager", "Scenes/Menu/WeaponManager", "Scenes/Menu/InApp", "Scenes/Menu/PackageCostUpdate", "Scenes/Menu/DailyBonus", "Scenes/Menu/LoginFormControl"),
+			new SceneSetup("Menu", "Scenes/Menu/GameContent", "Scenes/Menu/MainCamera", "Scenes/Menu/AudioManager", "Scenes/Menu/InputManager", "Scenes/Menu/ProfileManager", "Scenes/Menu/UICamera", "Scenes/Menu/NetworkManager", "Scenes/Menu/WeaponManager", "Scenes/Menu/InApp", "Scenes/Menu/PackageCostUpdate", "Scenes/Menu/DailyBonus", "Scenes/Menu/LoginFormControl", "Scenes/Menu/PocketChange"),
 			new SceneSetup("Level0", "Scenes/Level0/Sun", "Scenes/Level0/Terrain", "Scenes/Level0/GameViewCamera", "Scenes/Level0/Tonnel", "Scenes/Level0/WeaponManager", "Scenes/Level0/GameContent", "Scenes/Level0/MissionManager", "Scenes/Level0/Radar", "Prefabs/UI/Helpers/LifeBars"),
 			new SceneSetup("Level1", "Scenes/Level0/Sun", "Scenes/Level0/Terrain", "Scenes/Level0/GameViewCamera", "Scenes/Level0/Tonnel", "Scenes/Level0/WeaponManager", "Scenes/Level1/GameContent", "Scenes/Level1/MissionManager", "Scenes/Level0/Radar", "Prefabs/UI/Helpers/LifeBars"),
 			new SceneSetup("Level2"),

@@ -199,25 +199,31 @@ public class MultiplayerTests : IDisposable
 		Assert.Equal((long)Profile.Current.Experience, FB.Account.Score);
 	}
 
-	// No scene or prefab holds the rewards control and its button yet: the test places them as the menu would.
 	[Fact]
 	public void PocketChangeOnIosNotifiesOpensItsShopAndPausesTheGame()
 	{
 		Online.Boot("device-pocket", RuntimePlatform.IPhonePlayer);
-		Online.FirstRun("pocket");
 		int shown = PocketChangeIos.NotificationsShown, opened = PocketChangeIos.ShopOpened;
-		GameObject control = new GameObject("PocketChange");
-		control.AddComponent<PocketChangePlayerControl>();
-		GameObject button = new GameObject("Offers");
-		button.AddComponent<ButtonPocketChange>();
+		Online.FirstRun("pocket");
 		Engine.Run(120);
 		Assert.Equal(shown + 1, PocketChangeIos.NotificationsShown);
-		UICamera.Click(button);
+		Online.Tap("MainMenuUI(Clone)/PocketChange");
 		Assert.Equal(opened + 1, PocketChangeIos.ShopOpened);
+		GameObject control = GameObject.Find("PocketChangeIosControlObject");
 		GameState state = GameStateManager.CurrentState;
 		control.SendMessage("pauseInterface");
 		Assert.Equal(GameState.ActivePause, GameStateManager.CurrentState);
 		control.SendMessage("resumeInterface");
 		Assert.Equal(state, GameStateManager.CurrentState);
+	}
+
+	[Fact]
+	public void PocketChangeOnAndroidNotifiesAndOpensItsShopOnTheDevice()
+	{
+		Online.Boot("device-pocket-android", RuntimePlatform.Android);
+		Online.FirstRun("pocket");
+		Engine.Run(120);
+		Assert.Contains("com.pocketchange.android.PocketChange.displayNotification", AndroidJavaObject.calls);
+		Assert.Contains("com.pocketchange.android.PocketChange.openShop", Online.TapAndCall("MainMenuUI(Clone)/PocketChange"));
 	}
 }
