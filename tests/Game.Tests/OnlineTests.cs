@@ -86,9 +86,9 @@ public class OnlineTests : IDisposable
 	}
 
 	// Android, on a device signed in to Google Play: the first run's Next signs in through it, the game
-	// makes the account's profile on the game server, and achievements go to Google Play.
+	// makes the account's profile on the game server, and achievements and scores go to Google Play.
 	[Fact]
-	public void GooglePlaySignInMakesTheAccountsProfileAndTakesItsAchievements()
+	public void GooglePlaySignInMakesTheAccountsProfileAndTakesItsAchievementsAndScores()
 	{
 		string account = "gamer" + new System.Random().Next(100000, 999999);
 		AndroidJavaClass.googlePlayAccount = account;
@@ -101,6 +101,9 @@ public class OnlineTests : IDisposable
 			// an achievement earned while signed in reaches Google Play
 			AchievementHelper.ProcessStrikeKillAchievemnts(PlayersWeapons.IWS2000, UnitName.Apache);
 			Assert.Contains(AndroidJavaObject.callArguments, a => a.Length == 1 && "ACHIEVEMENT_ID_ANTIAIRCRAFTER".Equals(a[0]));
+			// and a won stage posts its kills to the leaderboard
+			AchievementHelper.OnStageComplete();
+			Assert.Contains("com.fenlezo.google.GooglePlay.postScore", AndroidJavaObject.calls);
 		}
 		finally
 		{
