@@ -12,6 +12,8 @@ public class FriendScoreItem : ContainerElementBase
 	public UILabel PositionLabel;
 	public GameObject UserMark;
 
+	private bool isUser;
+
 	public override void Init()
 	{
 	}
@@ -22,6 +24,12 @@ public class FriendScoreItem : ContainerElementBase
 		NameLabel.text = name;
 		ScoreLabel.text = score;
 		PositionLabel.text = position;
+		this.isUser = isUser;
+	}
+
+	// The grid switches the row on with all its children: the mark is set each time the row shows.
+	void OnEnable()
+	{
 		if (UserMark != null)
 			Active(UserMark, isUser);
 	}

@@ -64,6 +64,8 @@ public class GameContent : UnityBehaviour
 
 	public static void ExitGame()
 	{
+		if (Profile.Current != null)
+			Profile.Current.Save(false);
 		Analytics.Stop();
 		Application.Quit();
 	}

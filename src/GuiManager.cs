@@ -1112,7 +1112,7 @@ public class GuiManager : UnityBehaviour
 		ServerConnection.ServerCommunication.CheckConnectionEnd -= ServerCommunication_OnCheckConnectionEnd;
 		if(status)
 		{
-			if (Profile.Current != null && Profile.Current.Email != null && Profile.Current.Password != null)
+			if (Profile.Current != null && !string.IsNullOrEmpty(Profile.Current.Email) && !string.IsNullOrEmpty(Profile.Current.Password))
 			{
 				ServerConnection.ServerCommunication.LogIn(Profile.Current.Email, Profile.Current.Password);
 			}

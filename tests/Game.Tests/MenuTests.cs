@@ -141,6 +141,7 @@ public class MenuTests : IDisposable
 		Assert.Equal("avatar_3", Items<ProfileEditContainer>()[0].avatarContainer.Avatar.spriteName);
 
 		Start(data);
+		Assert.False(Find("Alert(Clone)").activeSelf);
 		Profile p = Profile.Current;
 		Assert.Equal(3, p.Avatar);
 		Assert.False(p.ShowAlbasHelp);
@@ -315,7 +316,8 @@ public class MenuTests : IDisposable
 		Assert.Equal(money + AchievementHelper.GetAchievement(AchievementName.Financier).sl, (int)p.Money);
 	}
 
-	// The stand-in server's time decides: a start with a profile gives day 1, a day later day 2, and not twice a day.
+	// The stand-in server's time decides: a start with a profile gives day 1, a day later day 2, and not twice a day;
+	// the game's Exit keeps what the bonus gave.
 	[Fact]
 	public void DailyBonusFromTheServersTime()
 	{
@@ -326,12 +328,17 @@ public class MenuTests : IDisposable
 		Assert.Equal("500 SL", Items<DailyBonusContainer>()[0].SecondBonusLabel.text);
 		Assert.Equal(money + DailyBonus.BonusSL[0], (int)Profile.Current.Money);
 		Assert.Equal(1, Profile.Current.ConsumableSupportCount(AircraftSupportWeaponType.Mine, false));
+		Click("UpperStaticPanel(Clone)/Back");
+		Click("UpperStaticPanel(Clone)/Back");
+		Click("Alert(Clone)/Left");
+		Assert.True(Engine.QuitRequested);
 
 		string stamp = PlayerPrefs.GetString("dbn");
 		PlayerPrefs.SetString("dbn", (long.Parse(stamp.Remove(stamp.Length - 1)) - TimeSpan.TicksPerDay) + "1");
 		PlayerPrefs.Save();
 		Start(data);
 		Assert.Equal("600 SL", Items<DailyBonusContainer>()[0].SecondBonusLabel.text);
+		Assert.Equal(money + DailyBonus.BonusSL[0] + DailyBonus.BonusSL[1], (int)Profile.Current.Money);
 		Start(data);
 		Assert.Equal(GUIScreen.MainMenuScreen, GuiManager.CurrentScreen);
 	}

@@ -149,7 +149,8 @@ public class OnlineTests : IDisposable
 		Assert.Equal(money, (int)Profile.Current.Money);
 		Assert.Contains(AndroidJavaObject.callArguments, a => a.Length == 4 && "receipt verification failed".Equals(a[1]));
 		Assert.Equal(Localization.Get("not_valid_apk"), Online.Alert());
-		Online.Tap("Alert(Clone)/Right");
+		Online.Tap("Alert(Clone)/Left");
+		Assert.Equal("market://details?id=" + bundle.Remove(bundle.IndexOf(".android.")), Application.lastOpenedURL);
 		Assert.True(Engine.QuitRequested);
 	}
 
@@ -159,7 +160,7 @@ public class OnlineTests : IDisposable
 	{
 		string id = new System.Random().Next(100000, 999999).ToString();
 		Online.Boot("device-fb");
-		FB.Account = new FBAccount(id, "Ann") { Email = "ann" + id + "@fb.example" };
+		FB.Account = new FBAccount(id, "Ann") { Email = "ann" + id + "@fb.example", Score = 200 };
 		FB.Account.Friends.Add(new FBAccount("2" + id, "Bob") { Score = 500 });
 		Online.FirstRun(null);
 		Online.Tap("Login(Clone)/Facebook");
@@ -175,7 +176,9 @@ public class OnlineTests : IDisposable
 		Assert.Equal(id, Profile.Current.Socialization.FacebookId);
 		Online.Close();
 		Online.Tap("Social(Clone)/FriendsScores");
-		Assert.True(Online.Pump(() => Online.Find("FriendInvite(Clone)") != null));
+		Assert.True(Online.Pump(() => Online.Find("FriendInvite(Clone)") != null && MenuTests.Items<FriendScoreItem>().Length == 2));
+		// only the player's own row carries the mark
+		Assert.Equal(new[] { "Ann" }, MenuTests.Items<FriendScoreItem>().Where(r => r.UserMark.activeInHierarchy).Select(r => r.NameLabel.text));
 		Online.Tap("FriendInvite(Clone)");
 		Assert.Single(FB.Requests);
 		Assert.Contains("2" + id, (System.Collections.Generic.List<object>)FB.Requests[0]["to"]);

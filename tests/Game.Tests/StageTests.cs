@@ -89,11 +89,19 @@ public class StageTests
 		Assert.True(p.Experience > exp);
 		Assert.True(p.IsStageOpened(Level.Level0, 1, true));
 		Assert.Equal(stage.stageBonuses.Count, MenuTests.Find("StageComplete(Clone)/Stars").transform.childCount);
+		// the new rank's alert; with no new rank the next win asks for a rating, whose OK opens the store page
+		MenuTests.Click("Alert(Clone)/Center");
+		p.AddExperience(8000);
 		MenuTests.Click("StageComplete(Clone)/Next");
 		MenuTests.Click(MenuTests.Items<ButtonPlayStage>().First(b => b.playAction == PlayAction.StartOver).gameObject);
 		Engine.Run(3);
 		Assert.Equal(1, MissionManager.CurrentStageInfo.stageIndex);
 		Assert.Equal(GameState.WaitingUserForStartLevel, GameStateManager.CurrentState);
+		Tap();
+		Assert.True(Fight());
+		MenuTests.Click("Alert(Clone)/Left");
+		string bundle = Product.GetPackBundleId(PackName.Pack5000);
+		Assert.Equal("market://details?id=" + bundle.Remove(bundle.IndexOf(".android.")), Application.lastOpenedURL);
 		Assert.Equal(0, Debug.errorCount);
 	}
 
