@@ -22,7 +22,7 @@ public class AircraftWeaponArtillery : AircraftSupportWeapon
 			UnityEngine.Random.Range(-Info.Radius, Info.Radius), 
 			UnityEngine.Random.Range(-Info.Radius, Info.Radius));
 			child.forward = Transform.forward;
-			child.Translate(Transform.forward * (float)UnityEngine.Random.Range(-100, 100));
+			child.Translate(Transform.forward * (float)UnityEngine.Random.Range(-100, 100), Space.World);
 		}
 
 		AudioManager.PlayAudioClipAtPosition(AudioEvent.Bombfall, Transform.position, 1000f);
@@ -44,7 +44,7 @@ public class AircraftWeaponArtillery : AircraftSupportWeapon
 			if(child.gameObject.activeSelf)
 			{
 				Vector3 moveVec = child.forward * this.speed * Time.deltaTime;
-				child.Translate(moveVec);
+				child.Translate(moveVec, Space.World);
 
 				RaycastHit hitInfo;
 				// The ray covers only this frame's step, so a hit is never skipped between frames.

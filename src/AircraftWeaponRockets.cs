@@ -45,7 +45,7 @@ public class AircraftWeaponRockets : AircraftSupportWeapon
                 // units along the salvo's forward, so the rockets do not arrive together.
                 rocket.localPosition = new Vector3(Random.Range(-this.Info.Radius, this.Info.Radius), Random.Range(-this.Info.Radius, this.Info.Radius), Random.Range(-this.Info.Radius, this.Info.Radius));
                 rocket.forward = this.Transform.forward;
-                rocket.Translate(this.Transform.forward * Random.Range(-100, 100), Space.Self);
+                rocket.Translate(this.Transform.forward * Random.Range(-100, 100), Space.World);
                 rocketsTargets.Add(rocket, target);  
                 var particle = rocket.GetComponentInChildren<ParticleSystem>();
                 var trailRenderer = rocket.GetComponentInChildren<TrailRenderer>();
@@ -118,7 +118,7 @@ public class AircraftWeaponRockets : AircraftSupportWeapon
         rocket.forward = Vector3.SmoothDamp(rocket.forward, direction, ref currSpeed, dampen, speed);
         Vector3 movVec = rocket.forward * speed * Time.deltaTime;
 
-        rocket.Translate(movVec, Space.Self);        
+        rocket.Translate(movVec, Space.World);        
 
         // Counts as a hit within 3 units, since 3 squared is 9.
         if ((rocket.position - targetPos).sqrMagnitude < 9f)

@@ -81,6 +81,7 @@ public class WarningEngage : UnityBehaviour
         {
             // With no instance, GuiManager is asked to show the warning instead.
             GuiManager.ShowWarningEnagage();
+            affectedUnit = gu;
         }
     }
 

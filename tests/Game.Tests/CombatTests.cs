@@ -51,6 +51,8 @@ public class CombatTests
 			Assert.Equal(-1, MissionManager.showedEngageSectorWarning);
 			Engine.Run(120);
 			Assert.Equal(1, MissionManager.showedEngageSectorWarning);
+			// the session's first warning stays while its unit lives
+			Assert.NotNull(Object.FindObjectOfType(typeof(WarningEngage)));
 			Assert.Equal(new Vector3(10, 0, 0), move.GetPositionOffsetAfter(1), new Vector3Comparer());
 
 			// under mind control it leaves the route for its point, and takes the route up again after

@@ -34,14 +34,27 @@ public class TurretTests
 		return unit;
 	}
 
+	// the effects playing at the effects volume
+	static string[] Playing()
+	{
+		return Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(s => s.isPlaying && s.clip != null && s.volume == AudioManager.EffectVolume).Select(s => s.clip.name).ToArray();
+	}
+
 	[Fact]
 	public void EveryWeaponFiresHitsAUnitAndReloads()
 	{
 		try
 		{
 			Turret turret = Play();
+			AudioManager.EffectVolume = 0.5f;
+			UISprite fill = MenuTests.Find("IngameUI(Clone)/Ammo/Fill").GetComponent<UISprite>();
+			// the first shot's sound that AudioSrc names for each weapon, in PlayersWeapons' order
+			string[] shots = { "RPKStart", "M2_Browning_start", "Minigun_start", "lasergun", "GAU8_start", "PTGun", "Howitzer", "RocketLauncher", "gauss", "IWS2000_Shot", "vrtx", "", "plasmagun" };
 			foreach (PlayersWeapons type in System.Enum.GetValues(typeof(PlayersWeapons)))
 			{
+				// the wave fires on the turret from its routes' end: turret and shield are mended for each weapon
+				turret.ThisObjectiveObject.Heal(turret.ThisObjectiveObject.MaxHp);
+				Profile.Current.InstalledShield.Recharge();
 				Profile.Current.AddCampaignWeapons(type, 0);
 				WeaponManager.ReInitWeapon(type);
 				WeaponManager.SetWeapon(type);
@@ -50,18 +63,20 @@ public class TurretTests
 				UnitBase unit = InSight();
 				float health = unit.Health;
 				int bullets = weapon.BulletsCount;
+				bool heard = false;
 				Input.SetMouseButton(0, true);
-				Assert.True(Engine.RunUntil(() => { InSight(); return unit.Health < health || unit.IsDead; }, 300), type + " hits");
-				Assert.True(weapon.BulletsCount < bullets, type + " shoots");
+				Assert.True(Engine.RunUntil(() => { InSight(); heard |= Playing().Contains(shots[(int)type]); return unit.Health < health || unit.IsDead; }, 300), type + " hits");
+				Assert.True(weapon.BulletsCount < bullets && heard, type + " shoots, heard");
 				if (type == PlayersWeapons.VRTX)
 				{
 					// fed by the shield's energy: no magazine
 					Input.SetMouseButton(0, false);
 					continue;
 				}
-				Assert.True(Engine.RunUntil(() => weapon.ReloadingTimeoutPercent < 1, 3000), type + " reloads");
+				// the HUD's ammo fill drops with the magazine and fills again with the reload
+				Assert.True(Engine.RunUntil(() => weapon.ReloadingTimeoutPercent < 1 && fill.fillAmount < 0.5f, 3000), type + " reloads");
 				Input.SetMouseButton(0, false);
-				Assert.True(Engine.RunUntil(() => weapon.BulletsCount == bullets, 900), type + " reloaded");
+				Assert.True(Engine.RunUntil(() => weapon.BulletsCount == bullets && fill.fillAmount == 1, 900), type + " reloaded");
 			}
 		}
 		finally
@@ -273,8 +288,14 @@ public class TurretTests
 				int count = Profile.Current.ConsumableSupportCount(type, true);
 				MenuTests.Click("IngameUI(Clone)/AircraftTargeting");
 				Assert.True(Engine.RunUntil(() => GameStateManager.CurrentState == GameState.AircraftTargetingMode, 300), type + " targeting");
+				// Artillery and Rockets each called over two living units of the wave, held there
+				bool strike = type <= AircraftSupportWeaponType.Rockets;
+				Vector3 point = GameViewCamera.ViewVectorHitGround.point;
+				UnitBase[] units = MissionManager.CurrentWave.AliveUnitsNow.Where(u => u.IsActive && !u.IsDead).Take(strike ? 2 : 0).ToArray();
+				System.Array.ForEach(units, u => u.Transform.position = point);
+				float health = units.Sum(u => u.Health);
 				MenuTests.Click("AircraftWeaponsUI(Clone)/" + type);
-				Assert.Single(AircraftSupportManager.LaunchedWeapons[type]);
+				AircraftSupportWeapon launched = Assert.Single(AircraftSupportManager.LaunchedWeapons[type]);
 				if (consumable)
 				{
 					Assert.Equal(count - 1, Profile.Current.ConsumableSupportCount(type, true));
@@ -289,6 +310,12 @@ public class TurretTests
 					cooldown = Mathf.Max(cooldown, AircraftSupportManager.GetAircraftWeaponInfo(type).CoolDown);
 				}
 				Assert.True(Engine.RunUntil(() => GameStateManager.CurrentState == GameState.InGame, 300), type + " back");
+				if (strike)
+				{
+					// hit, with no shell left in the air (the barrage lasts 10 s); rockets home on theirs in the nearest one's straight flight
+					float flight = type == AircraftSupportWeaponType.Rockets ? launched.transform.Cast<Transform>().Min(r => (r.position - point).magnitude) / ((AircraftWeaponRockets)launched).rocketSpeed : 10;
+					Assert.True(Engine.RunUntil(() => { System.Array.ForEach(units, u => u.Transform.position = point); return units.Sum(u => u.Health) < health && Object.FindObjectOfType(typeof(AircraftWeaponArtillery)) == null; }, (int)(flight * 30) + 10), type + " hits");
+				}
 			}
 			Engine.Run((int)(cooldown * 30) + 30);
 			Assert.All(ButtonSupportWeapon.cdControls, cd => Assert.True(cd.EnabledForClick, cd.WeaponType + " ready"));
