@@ -1120,8 +1120,8 @@ public class MissionManager : UnityBehaviour
         
         if (!si.isTimekillerStage)
         {
-            // Timekiller stages skip this block and keep the previous StageIndex and campaign
-            // loadout.
+            // Timekiller stages skip this block and keep the previous StageIndex; they mount the
+            // last used weapon below.
             StageIndex = si.stageIndex;
 
             if (isCampaign)
@@ -1174,6 +1174,10 @@ public class MissionManager : UnityBehaviour
                 Profile.Current.InstalledShield.Recharge();
             }
             Profile.Current.OnSatgeInit(si.StageLevel, si.stageIndex, IsCampaign);
+        }
+        else
+        {
+            WeaponManager.SetWeapon(Profile.Current.LastUsedWeapon);
         }
 
         TurretHelper.ReInitTurrets();

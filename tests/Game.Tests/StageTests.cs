@@ -112,10 +112,10 @@ public class StageTests
 		Engine.Run(3);
 		Tap();
 		StageInformation stage = MissionManager.CurrentStageInfo;
-		foreach (ObjectiveForEnemy turret in UnityEngine.Object.FindObjectsOfType(typeof(ObjectiveForEnemy)).Cast<ObjectiveForEnemy>().Where(o => o.IsTurret).ToArray())
-			turret.Hit(turret.MaxHp * 10);
-		Engine.Run(3);
-		Assert.Equal(GameState.StageComplete, GameStateManager.CurrentState);
+		// fire held, unaimed: the units end their routes at the turrets and destroy them one by one
+		Input.SetMouseButton(0, true);
+		Assert.True(Engine.RunUntil(() => GameStateManager.CurrentState == GameState.StageComplete, 30 * 600));
+		Input.SetMouseButton(0, false);
 		Assert.False(Profile.Current.IsStageOpened(Level.Level0, 1, true));
 		MenuTests.Click("StageFailed(Clone)/Retry");
 		Engine.Run(3);
@@ -141,8 +141,14 @@ public class StageTests
 		Tap();
 		Assert.True(MissionManager.CurrentStageInfo.isTimekillerStage);
 		InfinityWave wave = Assert.IsType<InfinityWave>(MissionManager.CurrentWave);
+		Assert.Equal(Profile.Current.LastUsedWeapon, TurretHelper.SelectedTurret.CurrentWeapon.WeaponType);
 		Assert.False(Fight(3000));
 		Assert.True(wave.currentGroup > 3);
+		// lost, with a boat cruising by the defeat's buttons: Menu leaves for the main menu
+		Assert.True(Engine.RunUntil(() => GameStateManager.CurrentState == GameState.StageComplete, 30 * 600));
+		MenuTests.Click("StageFailed(Clone)/Menu");
+		Engine.Run(5);
+		Assert.Equal((int)Level.Menu, Application.loadedLevel);
 	}
 
 	[Fact]
@@ -158,9 +164,17 @@ public class StageTests
 		// the lessons run by time to the marked target, whose death brings the wave that the last lessons hold
 		Assert.True(Engine.RunUntil(() => MissionManager.skipLastWaveMessage, 5000));
 		Assert.True(GameObject.Find("CircleAndArrow(Clone)").activeSelf);
-		Assert.False(Fight(10));
-		Assert.True(Engine.RunUntil(() => MissionManager.skipNextWave, 5000));
-		Assert.True(Fight());
+		// the turret's fire alone, aimed at each unit in turn, kills the target and the last wave
+		Input.SetMouseButton(0, true);
+		Assert.True(Engine.RunUntil(() =>
+		{
+			UnitBase unit = MissionManager.CurrentWave.AliveUnits.FirstOrDefault(u => u.IsActive);
+			Transform gun = TurretHelper.SelectedTurret.CurrentWeapon.transform;
+			Vector3 to = unit == null ? gun.forward : (unit.collider.bounds.center - gun.position).normalized;
+			Input.SetAxis("Horizontal", Mathf.Clamp(Vector3.Dot(to, gun.right) * 10, -1, 1));
+			Input.SetAxis("Vertical", Mathf.Clamp(-Vector3.Dot(to, gun.up) * 10, -1, 1));
+			return GameStateManager.CurrentState == GameState.StageComplete;
+		}, 30 * 300));
 		Assert.True(Profile.Current.ProfileTutorialComplete);
 		Assert.Null(TrainingManager.Instance.CurrentTrainingEvent);
 		Assert.True(MenuTests.Find("StageComplete(Clone)/Training").activeInHierarchy);

@@ -193,7 +193,7 @@ namespace UnityEngine
 		// To the collider's object and, when it is part of a rigidbody on a parent, to the rigidbody's object.
 		static void Send(Collider self, Collider other, bool trigger, string phase)
 		{
-			if (self.gameObject == null)
+			if (self.gameObject == null || other.gameObject == null)
 				return;
 			object arg = other;
 			if (!trigger)
