@@ -46,12 +46,12 @@ public class MissionTests
 	public void TriggerGivesEachAffectedUnitEnteringItItsOwnObjectiveAndFreesItOnceDone()
 	{
 		GameBoot.Start();
-		TriggerInformation info = MissionManager.AllMissions[0].CampaignStages[1].StageTriggersPerSector[1][0];
-		Transform sector = new GameObject("Sector_1").transform;
+		TriggerInformation info = MissionManager.AllMissions[0].CampaignStages[1].StageTriggersPerSector[0][0];
+		Transform sector = new GameObject("Sector_0").transform;
 		info.InstantiateMe(sector);
 		GameObject zone = sector.GetChild(0).gameObject;
 		TriggerObject trigger = zone.GetComponent<TriggerObject>();
-		Assert.Equal(1, trigger.Sector);
+		Assert.Equal(0, trigger.Sector);
 		Assert.True(zone.collider.isTrigger);
 
 		GroundUnitBase first = Unit(UnitName.Soldier);
@@ -80,7 +80,7 @@ public class MissionTests
 		}
 
 		// a trigger for one unit type leaves the others on their route
-		MissionManager.AllMissions[0].CampaignStages[1].StageTriggersPerSector[1][1].InstantiateMe(sector);
+		MissionManager.AllMissions[0].CampaignStages[1].StageTriggersPerSector[0][1].InstantiateMe(sector);
 		GroundUnitBase soldier = Unit(UnitName.Soldier);
 		sector.GetChild(1).gameObject.SendMessage("OnTriggerEnter", soldier.collider);
 		Assert.Null(soldier.Objective);

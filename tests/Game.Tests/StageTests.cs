@@ -121,6 +121,13 @@ public class StageTests
 		Engine.Run(3);
 		Assert.Same(stage, MissionManager.CurrentStageInfo);
 		Assert.Equal(GameState.WaitingUserForStartLevel, GameStateManager.CurrentState);
+		// Depot too: its breach gives up sector 0, then the units destroy the turrets behind it
+		MissionManager.LoadStage(MissionManager.AllMissions[0].CampaignStages[1]);
+		Engine.Run(3);
+		Tap();
+		Input.SetMouseButton(0, true);
+		Assert.True(Engine.RunUntil(() => GameStateManager.CurrentState == GameState.StageComplete, 30 * 600));
+		Input.SetMouseButton(0, false);
 	}
 
 	// Survival stages pay for each kill; the endless stage never runs out of waves.
