@@ -37,6 +37,15 @@ public class StageTests
 		Engine.Step();
 	}
 
+	// Fire held, unaimed, until the stage ends (within ten minutes).
+	static bool HoldFireTillTheEnd()
+	{
+		Input.SetMouseButton(0, true);
+		bool ended = Engine.RunUntil(() => GameStateManager.CurrentState == GameState.StageComplete, 30 * 600);
+		Input.SetMouseButton(0, false);
+		return ended;
+	}
+
 	[Fact]
 	public void PauseStopsTheGameResumeGoesOnAndMenuLeavesTheStage()
 	{
@@ -112,10 +121,8 @@ public class StageTests
 		Engine.Run(3);
 		Tap();
 		StageInformation stage = MissionManager.CurrentStageInfo;
-		// fire held, unaimed: the units end their routes at the turrets and destroy them one by one
-		Input.SetMouseButton(0, true);
-		Assert.True(Engine.RunUntil(() => GameStateManager.CurrentState == GameState.StageComplete, 30 * 600));
-		Input.SetMouseButton(0, false);
+		// the units end their routes at the turrets and destroy them one by one
+		Assert.True(HoldFireTillTheEnd());
 		Assert.False(Profile.Current.IsStageOpened(Level.Level0, 1, true));
 		MenuTests.Click("StageFailed(Clone)/Retry");
 		Engine.Run(3);
@@ -125,9 +132,7 @@ public class StageTests
 		MissionManager.LoadStage(MissionManager.AllMissions[0].CampaignStages[1]);
 		Engine.Run(3);
 		Tap();
-		Input.SetMouseButton(0, true);
-		Assert.True(Engine.RunUntil(() => GameStateManager.CurrentState == GameState.StageComplete, 30 * 600));
-		Input.SetMouseButton(0, false);
+		Assert.True(HoldFireTillTheEnd());
 	}
 
 	// Survival stages pay for each kill; the endless stage never runs out of waves.
