@@ -14,7 +14,7 @@ public static class GameHost
 			new SceneSetup("Level1", "Scenes/Level0/Sun", "Scenes/Level0/Terrain", "Scenes/Level0/GameViewCamera", "Scenes/Level0/Tonnel", "Scenes/Level0/WeaponManager", "Scenes/Level1/GameContent", "Scenes/Level1/MissionManager", "Scenes/Level0/Radar", "Prefabs/UI/Helpers/LifeBars"),
 			new SceneSetup("Level2"),
 			new SceneSetup("Level0_Network", "Scenes/Level0/Sun", "Scenes/Level0/Terrain", "Scenes/Level0/GameViewCamera", "Scenes/Level0/Tonnel", "Scenes/Level0/WeaponManager", "Scenes/Level0_Network/GameContent", "Scenes/Level0/MissionManager", "Scenes/Level0/Radar", "Prefabs/UI/Helpers/LifeBars"),
-			new SceneSetup("Level0_Education", "Scenes/Level0/Sun", "Scenes/Level0/Terrain", "Scenes/Level0/GameViewCamera", "Scenes/Level0/Tonnel", "Scenes/Level0/WeaponManager", "Scenes/Level0/GameContent", "Scenes/Level0/MissionManager", "Scenes/Level0_Education/TrainingManager", "Scenes/Level0/Radar", "Prefabs/UI/Helpers/LifeBars")
+			new SceneSetup("Level0_Education", "Scenes/Level0/Sun", "Scenes/Level0/Terrain", "Scenes/Level0/GameViewCamera", "Scenes/Level0/Tonnel", "Scenes/Level0/WeaponManager", "Scenes/Level0/GameContent", "Scenes/Level0_Education/MissionManager", "Scenes/Level0_Education/TrainingManager", "Scenes/Level0/Radar", "Prefabs/UI/Helpers/LifeBars")
 		};
 	}
 

@@ -29,7 +29,7 @@ public class MissionTests
 		Assert.Equal(10f, first.StageWaves[0][1].DelayFromPrevious);
 		GroundUnitObjective craft = first.StageTriggersPerSector[0][0].Objectives.Single();
 		Assert.Equal(GroundUnitObjectiveState.Crafting, craft.ObjectiveState);
-		Assert.Equal(new Vector3(350, 0, 700), craft.CraftPostion);
+		Assert.Equal(new Vector3(350, 0, 560), craft.CraftPostion);
 
 		// the level's triggers, for the stages without their own
 		TriggerInformation bunker = missions[0].GlobalLevelTriggers[2].Single();

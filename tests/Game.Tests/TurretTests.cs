@@ -271,6 +271,26 @@ public class TurretTests
 		}
 	}
 
+	// The fly camera panned by the arrow keys till its view falls where the unit stands, the unit held there.
+	static Vector3 PanOnto(UnitBase unit)
+	{
+		Vector3 point = unit.Transform.position;
+		Assert.True(Engine.RunUntil(() =>
+		{
+			unit.Transform.position = point;
+			Vector3 to = point - GameViewCamera.ViewVectorHitGround.point;
+			to.y = 0;
+			Vector3 forward = GameViewCamera.MainCameraTransform.forward;
+			forward.y = 0;
+			Input.SetAxis("Vertical", Mathf.Clamp(Vector3.Dot(to, forward.normalized), -1, 1));
+			Input.SetAxis("Horizontal", Mathf.Clamp(Vector3.Dot(to, GameViewCamera.MainCameraTransform.right), -1, 1));
+			return to.magnitude < 1;
+		}, 30 * 60), "view on the unit");
+		Input.SetAxis("Vertical", 0);
+		Input.SetAxis("Horizontal", 0);
+		return point;
+	}
+
 	[Fact]
 	public void EveryAirSupportStrikeLaunchesFromTheTargetingModeAndSpendsItsCooldownOrOneConsumable()
 	{
@@ -286,44 +306,61 @@ public class TurretTests
 				else
 					Profile.Current.AddSupport(type, true);
 				int count = Profile.Current.ConsumableSupportCount(type, true);
-				MenuTests.Click("IngameUI(Clone)/AircraftTargeting");
-				Assert.True(Engine.RunUntil(() => GameStateManager.CurrentState == GameState.AircraftTargetingMode, 300), type + " targeting");
-				// Artillery and Rockets each called over two living units of the wave, held there
-				bool strike = type <= AircraftSupportWeaponType.Rockets;
-				Vector3 point = GameViewCamera.ViewVectorHitGround.point;
-				UnitBase[] units = MissionManager.CurrentWave.AliveUnitsNow.Where(u => u.IsActive && !u.IsDead).Take(strike ? 2 : 0).ToArray();
-				System.Array.ForEach(units, u => u.Transform.position = point);
-				float health = units.Sum(u => u.Health);
-				MenuTests.Click("AircraftWeaponsUI(Clone)/" + type);
-				AircraftSupportWeapon launched = Assert.Single(AircraftSupportManager.LaunchedWeapons[type]);
+				// Artillery, Rockets and the Mine each called on a living unit of the wave where it stands, held there
+				bool strike = type <= AircraftSupportWeaponType.Rockets || type == AircraftSupportWeaponType.Mine;
+				UnitBase unit = strike ? MissionManager.CurrentWave.AliveUnitsNow.First(u => u.IsActive && !u.IsDead) : null;
+				float health = strike ? unit.Health : 0;
+				AircraftSupportWeapon launched = CallSupport(type, unit);
 				if (consumable)
-				{
 					Assert.Equal(count - 1, Profile.Current.ConsumableSupportCount(type, true));
-					Input.SetKey(KeyCode.Escape, true);
-					Engine.Step();
-					Input.SetKey(KeyCode.Escape, false);
-				}
 				else
 				{
 					CooldownControl cd = MenuTests.Find("AircraftWeaponsUI(Clone)/" + type).GetComponent<CooldownControl>();
 					Assert.True(cd.StartCd && !cd.EnabledForClick, type + " cools down");
 					cooldown = Mathf.Max(cooldown, AircraftSupportManager.GetAircraftWeaponInfo(type).CoolDown);
 				}
-				Assert.True(Engine.RunUntil(() => GameStateManager.CurrentState == GameState.InGame, 300), type + " back");
 				if (strike)
-				{
-					// hit, with no shell left in the air (the barrage lasts 10 s); rockets home on theirs in the nearest one's straight flight
-					float flight = type == AircraftSupportWeaponType.Rockets ? launched.transform.Cast<Transform>().Min(r => (r.position - point).magnitude) / ((AircraftWeaponRockets)launched).rocketSpeed : 10;
-					Assert.True(Engine.RunUntil(() => { System.Array.ForEach(units, u => u.Transform.position = point); return units.Sum(u => u.Health) < health && Object.FindObjectOfType(typeof(AircraftWeaponArtillery)) == null; }, (int)(flight * 30) + 10), type + " hits");
-				}
+					Hits(type, unit, health, launched);
 			}
 			Engine.Run((int)(cooldown * 30) + 30);
 			Assert.All(ButtonSupportWeapon.cdControls, cd => Assert.True(cd.EnabledForClick, cd.WeaponType + " ready"));
+
+			// Level1's Gate: its first wave's units are in reach where it puts them too
+			Play(0, mission: 1);
+			Profile.Current.AddSupport(AircraftSupportWeaponType.Artillery, true);
+			UnitBase first = MissionManager.CurrentWave.AliveUnitsNow.First(u => u.IsActive);
+			Hits(AircraftSupportWeaponType.Artillery, first, first.Health, CallSupport(AircraftSupportWeaponType.Artillery, first));
 		}
 		finally
 		{
 			Input.Reset();
 			global::Time.timeScale = 0;
 		}
+	}
+
+	// The targeting mode's strike, aimed at the unit if one is given, back to the turret.
+	static AircraftSupportWeapon CallSupport(AircraftSupportWeaponType type, UnitBase unit)
+	{
+		MenuTests.Click("IngameUI(Clone)/AircraftTargeting");
+		Assert.True(Engine.RunUntil(() => GameStateManager.CurrentState == GameState.AircraftTargetingMode, 300), type + " targeting");
+		Vector3 point = unit != null ? PanOnto(unit) : Vector3.zero;
+		MenuTests.Click("AircraftWeaponsUI(Clone)/" + type);
+		AircraftSupportWeapon launched = Assert.Single(AircraftSupportManager.LaunchedWeapons[type]);
+		if (AircraftSupportManager.IsConsumableSupport(type))
+		{
+			Input.SetKey(KeyCode.Escape, true);
+			Engine.Step();
+			Input.SetKey(KeyCode.Escape, false);
+		}
+		Assert.True(Engine.RunUntil(() => { if (unit != null) unit.Transform.position = point; return GameStateManager.CurrentState == GameState.InGame; }, 300), type + " back");
+		return launched;
+	}
+
+	// Hit where it stands, with no shell left in the air (the barrage lasts 10 s); rockets home on theirs in the nearest one's straight flight
+	static void Hits(AircraftSupportWeaponType type, UnitBase unit, float health, AircraftSupportWeapon launched)
+	{
+		Vector3 point = unit.Transform.position;
+		float flight = type == AircraftSupportWeaponType.Rockets ? launched.transform.Cast<Transform>().Min(r => (r.position - point).magnitude) / ((AircraftWeaponRockets)launched).rocketSpeed : 10;
+		Assert.True(Engine.RunUntil(() => { unit.Transform.position = point; return unit.Health < health && Object.FindObjectOfType(typeof(AircraftWeaponArtillery)) == null; }, (int)(flight * 30) + 10), type + " hits");
 	}
 }
