@@ -51,6 +51,8 @@ public class Tonnel : UnityBehaviour
     /// </summary>
     public static void EndSwitchTurrets(System.Action onEnd, bool fast)
     {
+        // The camera leaves the tunnel before the tunnel and its children are switched off.
+        GameViewCamera.AttachToObject(switchTarget);
         if (Instance != null)
         {
             if (fast && Instance.animation != null)
@@ -59,7 +61,6 @@ public class Tonnel : UnityBehaviour
             }
             Active(Instance.Transform, false);
         }
-        GameViewCamera.AttachToObject(switchTarget);
         IsInTonnel = false;
         switchTarget = null;
         if (onEnd != null)

@@ -325,11 +325,15 @@ public class TurretTests
 			Engine.Run((int)(cooldown * 30) + 30);
 			Assert.All(ButtonSupportWeapon.cdControls, cd => Assert.True(cd.EnabledForClick, cd.WeaponType + " ready"));
 
-			// Level1's Gate: its first wave's units are in reach where it puts them too
+			// Level1's Gate: its first wave's units are in reach where it puts them too, and from the next turret once its fire takes the first
 			Play(0, mission: 1);
 			Profile.Current.AddSupport(AircraftSupportWeaponType.Artillery, true);
+			Profile.Current.AddSupport(AircraftSupportWeaponType.Mine, 2, true);
 			UnitBase first = MissionManager.CurrentWave.AliveUnitsNow.First(u => u.IsActive);
 			Hits(AircraftSupportWeaponType.Artillery, first, first.Health, CallSupport(AircraftSupportWeaponType.Artillery, first));
+			Assert.True(Engine.RunUntil(() => TurretHelper.SelectedTurret.Sector == 1 && !Tonnel.IsInTonnel, 30 * 300), "next turret");
+			UnitBase next = MissionManager.CurrentWave.AliveUnitsNow.First(u => u.IsActive && !u.IsDead);
+			Hits(AircraftSupportWeaponType.Mine, next, next.Health, CallSupport(AircraftSupportWeaponType.Mine, next));
 		}
 		finally
 		{
