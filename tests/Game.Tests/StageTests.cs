@@ -28,12 +28,12 @@ public class StageTests
 		Assert.Null(MenuTests.Find("LoadingScreen(Clone)"));
 	}
 
-	// A tap anywhere: the mouse down one frame.
-	static void Tap()
+	// A tap anywhere: a mouse button down one frame.
+	internal static void Tap(int button = 0)
 	{
-		Input.SetMouseButton(0, true);
+		Input.SetMouseButton(button, true);
 		Engine.Step();
-		Input.SetMouseButton(0, false);
+		Input.SetMouseButton(button, false);
 		Engine.Step();
 	}
 

@@ -15,12 +15,7 @@ public class TurretTests
 		if (platform == RuntimePlatform.Android)
 			Tap(Vector2.zero);
 		else
-		{
-			Input.SetMouseButton(0, true);
-			Engine.Step();
-			Input.SetMouseButton(0, false);
-			Engine.Step();
-		}
+			StageTests.Tap();
 		Assert.Equal(GameState.InGame, GameStateManager.CurrentState);
 		return TurretHelper.SelectedTurret;
 	}
@@ -129,12 +124,7 @@ public class TurretTests
 				if (platform == RuntimePlatform.Android)
 					Tap(new Vector2(Screen.width / 2, Screen.height / 2));
 				else
-				{
-					Input.SetMouseButton(1, true);
-					Engine.Step();
-					Input.SetMouseButton(1, false);
-					Engine.Step();
-				}
+					StageTests.Tap(1);
 				Assert.Equal(ZoomState.x2, InputManager.CurrentZoomState);
 				Assert.True(GameViewCamera.Camera.fieldOfView < fov, platform + " zooms");
 				Input.Reset();
