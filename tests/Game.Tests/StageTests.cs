@@ -37,12 +37,15 @@ public class StageTests
 		Engine.Step();
 	}
 
-	// Fire held, unaimed, until the stage ends (within ten minutes).
+	// Fire held, unaimed, until the stage ends (within ten minutes); the units warn on their way in.
 	static bool HoldFireTillTheEnd()
 	{
+		bool warned = false;
+		MissionManager.showedEngageSectorWarning = -1;
 		Input.SetMouseButton(0, true);
-		bool ended = Engine.RunUntil(() => GameStateManager.CurrentState == GameState.StageComplete, 30 * 600);
+		bool ended = Engine.RunUntil(() => (warned |= MissionManager.showedEngageSectorWarning >= 0) & GameStateManager.CurrentState == GameState.StageComplete, 30 * 600);
 		Input.SetMouseButton(0, false);
+		Assert.True(warned, "the units come on with a warning");
 		return ended;
 	}
 
