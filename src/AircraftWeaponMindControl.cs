@@ -83,6 +83,7 @@ public class AircraftWeaponMindControl : AircraftSupportWeapon
         ScreenDimsHalf = new Vector2(Screen.width, Screen.height) / 2f;
 
         elapsed = 0;
+        currentControlledUnits.Clear();
     }
 
     protected override void Update()
@@ -94,6 +95,7 @@ public class AircraftWeaponMindControl : AircraftSupportWeapon
         if (elapsed > lifetime)
         {
             Explode();
+            return;
         }
 
         if (ammoTime != null)
