@@ -44,8 +44,8 @@ public class AvatarContainer : ContainerElementBase
     {
         this.avatar = avatar;
         Avatar.spriteName = "avatar_" + avatar;
-        // The sprite visibility is switched here only when FBAvatar is null.
-        if (FBAvatar == null)
+        // The sprite visibility is switched here only when FBAvatar is assigned.
+        if (FBAvatar != null)
         {
             Avatar.enabled = true;
             FBAvatar.enabled = false;
