@@ -146,14 +146,13 @@ using ExtensionMethods;
 		{
 			if (Profile.Current != null && Profile.Current.ShowAlbasHelp)
 			{
-			    if (activePause)
-			    {
-			        ActivePause(true);
-			    }
-				// The raw-text form pauses before the busy check, so a pause can be set even when
-				// the text is not shown.
+				// The raw-text form pauses only once the helper is free to show the text.
 				if (instance != null && !instance.IsActive)
                 {
+			        if (activePause)
+			        {
+			            ActivePause(true);
+			        }
                     // A raw-text hint is not queued and records this event key, so Hide removes
                     // that key from the queue instead of a real hint.
                     UnityBehaviour.Active(instance.Transform, true);
