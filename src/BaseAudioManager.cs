@@ -51,10 +51,12 @@ public abstract class BaseAudioManager
                  volum = Mathf.Clamp(value, 0, 1);
                 if(volum >= 0.1f)
                 {
-                    // Resume checks CanPlay, which is still false here, so this call returns
-                    // without resuming anything.
+                    // Resume checks CanPlay, so playback is re-enabled before resuming.
                     if (!CanPlay)
+                    {
+                        CanPlay = true;
                         ResumeAllAudioClip();
+                    }
                     foreach(AudioTrack track in Tracks)
                     {
                         if(track != null)
@@ -67,8 +69,8 @@ public abstract class BaseAudioManager
                 {
                     PauseAllAudioClip();
                 }
-                // Applied after the pause or volume pass so tracks are deactivated or reactivated
-                // last.
+                // Applied after the pause or volume pass so tracks are deactivated last when
+                // volume drops below 0.1.
                 CanPlay = volum >= 0.1f;
             }
         } 
