@@ -53,8 +53,10 @@ public class ButtonCreateProfile : UnityBehaviour
         ServerConnection.ServerCommunication.LoginResponse -= LoginResponse;
         if (errorCode == 0)
         {
+            var previousProfile = Profile.Current;
             ContinueCreateOffline();
-            ContinueOnline();
+            if (Profile.Current != null && Profile.Current != previousProfile)
+                ContinueOnline();
         }
     }
 
