@@ -15,11 +15,20 @@ public class ButtonEducationHider : UnityBehaviour
 		{
 			collider.enabled = true;
 			gameObject.SetActive(true);
+			SetWidgetsEnabled(true);
 		}
 		else //Hide button
 		{
 			collider.enabled = false;
-			gameObject.SetActive(false);
+			SetWidgetsEnabled(false);
+		}
+	}
+
+	private void SetWidgetsEnabled(bool value)
+	{
+		foreach (UIWidget w in GetComponentsInChildren<UIWidget>(true))
+		{
+			w.enabled = value;
 		}
 	}
 }
