@@ -10,6 +10,12 @@ public class ButtonFacebookCreateNewProfile : UnityBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        ServerConnection.ServerCommunication.LoginResponse -= ServerCommunicationOnLoginResponse;
+        ServerConnection.ServerCommunication.RestoreProfileResponse -= ServerCommunicationOnRestoreProfileResponse;
+    }
+
     /// <summary>
     /// 34 starts a restore of an existing profile with error 21 muted; 0 creates a profile; other
     /// codes only close the waiting view.
@@ -38,6 +44,8 @@ public class ButtonFacebookCreateNewProfile : UnityBehaviour
 
     void ServerCommunicationOnRestoreProfileResponse(int obj)
     {
+        ServerConnection.ServerCommunication.RestoreProfileResponse -= ServerCommunicationOnRestoreProfileResponse;
+
         // 21 means there was nothing to restore, so a local profile is made from the typed name;
         // every path then logs in.
         if (obj == 21)
