@@ -2,13 +2,27 @@ using System;
 using UnityEngine;
 
 public class ButtonShowCreatedGames : UnityBehaviour  {
+	private bool waitingForRoom;
+
+	void OnJoinedRoom() {
+		if (waitingForRoom) {
+			waitingForRoom = false;
+			SetMissionProperty();
+		}
+	}
+
+	void OnPhotonJoinRoomFailed() {
+		OnJoinedRoom();
+	}
+
 	void OnClick() {
-		// A successful join only starts the request; the room properties are read after a fixed
-		// delay of 1.25 seconds.
-		if (NetworkManager.Instance.JoinRandomGame()) {
-            WaitingControl.Show();
-            Invoke("SetMissionProperty", 1.25f);
-		} else {
+		// A successful join only starts the request; the room properties are read once the join
+		// has completed or failed.
+		WaitingControl.Show();
+		waitingForRoom = true;
+		if (!NetworkManager.Instance.JoinRandomGame()) {
+			waitingForRoom = false;
+			WaitingControl.Hide();
 			GuiManager.ShowAlert(Localization.Get("error"), Localization.Get("games_not_found"), new string[] { "Ok" }, new System.Action[1]);
 		}
 	}
