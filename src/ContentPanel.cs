@@ -182,7 +182,8 @@ public class ContentPanel : UnityBehaviour
 			Instance.ContainerGrid.SetInfo(UIGrid.Arrangement.Horizontal, 110, 160, 1, 1, Vector3.zero);
 			Instance.FillLastStageBriefing();
 			// The last stage's name is used directly as the localization key.
-			Instance.HeaderLabelLocalize.key = Profile.Current.LastOpenedStage.stageName;
+			if (Profile.Current.LastOpenedStage != null)
+				Instance.HeaderLabelLocalize.key = Profile.Current.LastOpenedStage.stageName;
 			break;
 		case ContainerElementType.Options:
 			Instance.ContainerGrid.SetInfo(UIGrid.Arrangement.Horizontal, 1536, 1024, 1, 1, Vector3.zero);
@@ -304,13 +305,18 @@ public class ContentPanel : UnityBehaviour
 			gridCollider.size = new Vector3(width, heigh, gridCollider.size.z);
 		
 		if (Background != null)
-			Background.localSize.Set(width, heigh);
+		{
+			Background.width = (int)width;
+			Background.height = (int)heigh;
+		}
 		
 		if (BackgroundPanelLines != null)
-			BackgroundPanelLines.localSize.Set(width, heigh);
+		{
+			BackgroundPanelLines.width = (int)width;
+			BackgroundPanelLines.height = (int)heigh;
+		}
 		
-		Vector2 headerSize = HeaderBackground.localSize;
-		headerSize.Set(width, HeaderBackground.localSize.y);
+		HeaderBackground.width = (int)width;
 	}
 	
 	/// <summary>
@@ -588,7 +594,7 @@ public class ContentPanel : UnityBehaviour
 		
 		Items = new List<ContainerElementBase>();
 		// The grid is left empty here and filled only when the picture chain finishes. The waiting
-		// control stays up until then or until a picture request fails.
+		// control stays up until then or until the friends request or a picture request fails.
 		WaitingControl.Show();
 		FacebookManager.FindFriends2(new FacebookDelegate(FriendsCallback));
 	}
@@ -600,7 +606,10 @@ public class ContentPanel : UnityBehaviour
 	private void FriendsCallback(FBResult res)
 	{
 		if (res.Error != null)
+		{
+			WaitingControl.Hide();
 			return;
+		}
 		
 		friendList = new List<FacebookFrienditem>();
 		Dictionary<string, object> data = Json.Deserialize(res.Text) as Dictionary<string, object>;

@@ -45,7 +45,8 @@ public class EscTexBackground : UnityBehaviour
 	        // Shaders read the capture through the global _GrabedMainCamera texture.
 	        Shader.SetGlobalTexture("_GrabedMainCamera", ScreenShot.TakenScreen);
             UnityBehaviour.Active(Transform, true, true);
-	        texture.localSize.Set(Screen.width, Screen.height);
+	        texture.width = Screen.width;
+	        texture.height = Screen.height;
 	        
 	        lpMix = 0.0f;
 	        lpDist = 0.0f;

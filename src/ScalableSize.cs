@@ -21,7 +21,8 @@ public class ScalableSize : UnityBehaviour
 	    // Width scales with screen width. At 1024 wide, 100/2048*1024 = 50. Height stays fixed.
 	    var ww = TargetWidth / ManualWidth * Screen.width;
 	    Debug.Log(Screen.width + "  " + Screen.height);
-	    Target.localSize.Set(ww, TargetHeight);
+	    Target.width = (int)ww;
+	    Target.height = (int)TargetHeight;
 	}
     }
 }
