@@ -25,6 +25,7 @@ public class DefenceGameCenterManager
     private static float TimeToCheckFriendRequests = 5f;
     private static bool IsInviteShowing = false;
     private static string RoomName = string.Empty;
+    private static bool IsUserRequestPending = false;
 
     public static event Action OnUserInitialised;
     public static event Action<string> OnErrorRecieved;
@@ -103,6 +104,7 @@ public class DefenceGameCenterManager
 
                 LoadFriends();
                 LoadMessages();
+                IsUserRequestPending = false;
 
                 // Saved only after a successful create, so a failed attempt leaves the stored
                 // profile unchanged.
@@ -122,21 +124,22 @@ public class DefenceGameCenterManager
     {
         if (Profile.Current != null && !string.IsNullOrEmpty(Profile.Current.GameCenterProfileName))
         {
+            IsUserRequestPending = true;
             GameCenterRequests.InitializeUser(Profile.Current.GameCenterProfileName, string.Empty, delegate(WwwRequest sender, string result)
             {
                 User user = User.Parse(result);
                 if (!user.HasError)
                 {
                     CurrentUser = user;
+                    IsUserRequestPending = false;
 
                     LoadFriends();
                     LoadMessages();
                 }
                 else
                 {
-                    // Both messages cover an unknown or clashing profile. The alert below is shown
-                    // afterwards anyway, so the user can see two prompts that both offer
-                    // CreateUser.
+                    // Both messages cover an unknown or clashing profile and offer CreateUser;
+                    // any other error is only shown to the user.
                     if (user.Error.Contains("already exist") || user.Error.Contains("User not found"))
                     {
                         GuiManager.ShowAlert(string.Empty, Localization.Get("create_new_user"), new string[] { Localization.Get("OK"), Localization.Get("Cancel") },
@@ -146,11 +149,10 @@ public class DefenceGameCenterManager
                         });
                     }
 
-                    GuiManager.ShowAlert(string.Empty, user.Error, new string[] { Localization.Get("OK"), Localization.Get("Cancel") },
-                            new Action[] {
-                            CreateUser,
-                            null
-                            });
+                    else
+                    {
+                        GuiManager.ShowAlert(string.Empty, user.Error, new string[] { Localization.Get("OK") }, new Action[] { delegate { IsUserRequestPending = false; } });
+                    }
                 }
             }, string.Empty, string.Empty, 0, "DefenceEffect");
         }
@@ -608,9 +610,12 @@ public class DefenceGameCenterManager
         }
         else
         {
-            // While no user is signed in, this runs every frame and can send repeated
-            // InitializeUser requests and alerts.
-            InitUser();
+            // While no user is signed in, a new InitializeUser request is sent only when none
+            // is pending; a failed reply waits for its alert, CreateUser or another Init.
+            if (!IsUserRequestPending)
+            {
+                InitUser();
+            }
         }
     }
 

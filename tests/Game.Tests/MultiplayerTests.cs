@@ -33,7 +33,13 @@ public class MultiplayerTests : IDisposable
 		{
 			// The other player signs up elsewhere; this one creates its user and is signed in with it.
 			GameCenterRequests.UpdateOrCreateUser(0, string.Empty, friendName, string.Empty, (sender, result) => friend = User.Parse(result));
+			// The unknown name is offered a new user once; declined, it is not asked again.
 			Profile.Current.GameCenterProfileName = name;
+			Assert.True(Online.Pump(() => Online.Alert() == Localization.Get("create_new_user")));
+			Online.Pump(() => false, 30);
+			Online.Tap("Alert(Clone)/Right");
+			Online.Pump(() => false, 30);
+			Assert.Null(Online.Alert());
 			DefenceGameCenterManager.CreateUser();
 			Assert.True(Online.Pump(() => created && friend != null && DefenceGameCenterManager.CurrentUser != null));
 			Assert.Equal(name, DefenceGameCenterManager.CurrentUser.Name);
