@@ -71,7 +71,7 @@ class Difficulty
                 case DifficultyMode.Realman:
                     return 1f;
                 case DifficultyMode.Manwithnolife:
-                    return 0f;
+                    return 1f;
                 default:
                     return 1f;
             }
