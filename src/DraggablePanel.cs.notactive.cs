@@ -76,7 +76,7 @@ public class DraggablePanel : UnityBehaviour
 
         if (verticalScroll != null)
         {
-            Active(verticalScroll.cachedTransform, !clipLargeThanColiderOnX, true);
+            Active(verticalScroll.cachedTransform, !clipLargeThanColiderOnY, true);
         }
     }
 
