@@ -101,18 +101,26 @@ public class ExplosionEffect : UnityBehaviour
 	}
 
     /// <summary>
-    /// Pool shared by every explosion prefab; Get returns any free entry, whatever defaultObject it
-    /// was made from.
+    /// Pool shared by every explosion prefab; Get returns a free entry made from the same
+    /// defaultObject.
     /// </summary>
     private static HashSet<ExplosionEffect> cachedExplosionEffects = new HashSet<ExplosionEffect>();
+    private static Dictionary<GameObject, HashSet<ExplosionEffect>> cachedByPrefab = new Dictionary<GameObject, HashSet<ExplosionEffect>>();
     public static ExplosionEffect Get(GameObject defaultObject)
     {
-        var expl = cachedExplosionEffects.FirstFree();
+        HashSet<ExplosionEffect> pool;
+        if (!cachedByPrefab.TryGetValue(defaultObject, out pool))
+        {
+            pool = new HashSet<ExplosionEffect>();
+            cachedByPrefab.Add(defaultObject, pool);
+        }
+        var expl = pool.FirstFree();
         // A new instance is created and pooled only when no free one exists.
         if (expl == null)
         {
             expl = InstantiateAttach<ExplosionEffect>(null, defaultObject, Vector3.zero, Quaternion.identity, false);
             cachedExplosionEffects.Add(expl);
+            pool.Add(expl);
         }
         return expl;
     }
@@ -128,5 +136,9 @@ public class ExplosionEffect : UnityBehaviour
     private static void Remove(ExplosionEffect eff)
     {
         cachedExplosionEffects.Remove(eff);
+        foreach (var pool in cachedByPrefab.Values)
+        {
+            pool.Remove(eff);
+        }
     }
 }
