@@ -559,7 +559,11 @@ public class FacebookManager
         {
             FbDebug.Error(res.Error);
             //если были ошибки при запросе, скорее всего - нет разрешения, повторить запрос
-            FB.API("/me?fields=id,name,friends.fields(id,name,score)", HttpMethod.GET, GetFriendCallBack);
+            FB.API("/me?fields=id,name,friends.fields(id,name,score)", HttpMethod.GET, retry =>
+            {
+                if (retry.Error != null)
+                    FbDebug.Error(retry.Error);
+            });
             return;
         }
 
