@@ -18,7 +18,9 @@ public class FacebookUtils
         var json = Json.Deserialize(respose) as Dictionary<string, object>;
         if (json != null)
         {
-            List<object> usersObject = json["to"] as List<object>;
+            object toObject;
+            json.TryGetValue("to", out toObject);
+            List<object> usersObject = toObject as List<object>;
             if (usersObject != null)
             {
                 users = new List<string>(usersObject.Count);
