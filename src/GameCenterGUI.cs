@@ -103,6 +103,7 @@ public class GameCenterGUI : UnityBehaviour
 
     private void OnErrorReceived(string error)
     {
+        WaitingControl.Hide();
     }
 
     private void OnUserInitialised()
@@ -146,14 +147,14 @@ public class GameCenterGUI : UnityBehaviour
     }
 
     /// <summary>
-    /// Same pattern as OnUsersFound: a count of zero keeps the current request rows.
+    /// Unlike OnUsersFound, the current request rows are always cleared, so a count of zero leaves an empty list.
     /// </summary>
     private void OnFriendRequestLoaded(int count)
     {
         WaitingControl.Hide();
+        ClearFriendRequests();
         if (count > 0)
         {
-            ClearFriendRequests();
             foreach (var user in DefenceGameCenterManager.FriendRequests)
             {
                 if (FriendRequestGrid != null)
@@ -337,8 +338,7 @@ public class GameCenterGUI : UnityBehaviour
         {
             NetworkManager.Instance.ConnectToPhotonServer();
         }
-        // A new list is built each time without ClearGames, so reopening this panel adds another
-        // set of stage rows to GamesGrid.
+        // The previous stage rows are cleared and a new list is built each time this panel opens.
         SetGamesInfos();
         // The start button is usable and white only while both a friend and a stage are selected;
         // otherwise its collider is off and it is grey.
@@ -669,6 +669,8 @@ public class GameCenterGUI : UnityBehaviour
 
     private void SetGamesInfos()
     {
+        ClearGames();
+        selectedGame = null;
         games = new List<GameCenterSelectNetGame>();
         // Stage rows come from the survival stages of mission entry 2.
         foreach (var selectNetGame in MissionManager.AllMissions[2].SurvivalStages)
