@@ -9,9 +9,10 @@ public class GeometryUtils
         float mx = axis.x * s;
         float my = axis.y * s;
         float mz = axis.z * s;
-        float nx = my * rotateVector.z - mz * rotateVector.y + c * rotateVector.x;
-        float ny = mz * rotateVector.x - mx * rotateVector.z + c * rotateVector.y;
-        float nz = mx * rotateVector.y - my * rotateVector.x + c * rotateVector.z;
+        float d = (axis.x * rotateVector.x + axis.y * rotateVector.y + axis.z * rotateVector.z) * (1f - c);
+        float nx = my * rotateVector.z - mz * rotateVector.y + c * rotateVector.x + axis.x * d;
+        float ny = mz * rotateVector.x - mx * rotateVector.z + c * rotateVector.y + axis.y * d;
+        float nz = mx * rotateVector.y - my * rotateVector.x + c * rotateVector.z + axis.z * d;
 
         rotateVector.x = nx;
         rotateVector.y = ny;
