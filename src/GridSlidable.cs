@@ -113,9 +113,8 @@ public class GridSlidable : UnityBehaviour
 		{
 			if(GridCur != null)
 			{
-				// Reads the cached field rather than DragObject, so it is null until DragObject
-				// has been read once on the current grid.
-				return GridCur.dragObject.enabled;
+				// Reads DragObject, which fetches the component on first use.
+				return GridCur.DragObject.enabled;
 			}
 			else
 			{
@@ -126,11 +125,11 @@ public class GridSlidable : UnityBehaviour
 		{
 			if(GridCur != null)
 			{
-				GridCur.dragObject.enabled = value;
+				GridCur.DragObject.enabled = value;
 			}
 			if(GridNext != null)
 			{
-				GridNext.dragObject.enabled = value;
+				GridNext.DragObject.enabled = value;
 			}
 		}
 	}
