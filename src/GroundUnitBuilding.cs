@@ -192,6 +192,7 @@ public class GroundUnitBuilding : UnityBehaviour
         // Death happens only below zero; exactly zero hit points leaves the building alive.
         if (currentHitPoints < 0)
         {
+            bool wasBuilded = Builded;
             Died = true;
             Builded = false;
             LifeBarIndicator.Die(this);
@@ -208,9 +209,11 @@ public class GroundUnitBuilding : UnityBehaviour
             }
 
             UnityBehaviour.Active(Transform, false, true);
-            // Frees the sector; if the building was never finished this removes nothing or another
-            // building's entry.
-            EngagedSectors.Remove(sector);
+            // Frees the sector, only if this building was finished and so holds an entry.
+            if (wasBuilded)
+            {
+                EngagedSectors.Remove(sector);
+            }
         }
     }
 
@@ -297,8 +300,10 @@ public class GroundUnitBuilding : UnityBehaviour
     /// </summary>
     void OnDestroy()
     {
-        // Removes the sector when the object is destroyed; with -1 or an already removed sector
-        // nothing changes.
-        EngagedSectors.Remove(sector);
+        // Removes the sector when a finished building is destroyed.
+        if (Builded)
+        {
+            EngagedSectors.Remove(sector);
+        }
     }
 }
