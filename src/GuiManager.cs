@@ -360,9 +360,10 @@ public class GuiManager : UnityBehaviour
             if (cache == null && HighRankUnitsMarks.Count < MaxCacheLabels)
             {
                 cache = InstantiateAttach<HighRankUnitSpriteControl>(Instance.Transform.parent, Instance.HighRankUnitUIPrefab, Vector3.zero, Quaternion.identity, false);
-                cache.Attach(unit);
                 HighRankUnitsMarks.Add(cache);
             }
+            if (cache != null)
+                cache.Attach(unit);
         }
     }
 		
