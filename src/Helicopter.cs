@@ -152,11 +152,11 @@ public class Helicopter : UnitBase
 
     protected override void Update()
     {
-        // Weapons fire only while the AI is in the attack state, which also overrides Die
-        // disabling them.
+        // Weapons fire only while the AI is in the attack state and the helicopter has not
+        // died.
         foreach (GroundUnitWeapon weapon in weapons)
         {
-            weapon.enabled = heliAi.CurrentState == AttackState.Attack;
+            weapon.enabled = !died && heliAi.CurrentState == AttackState.Attack;
         }
         if (animateDeath)
         {

@@ -232,6 +232,11 @@ public class TurretTests
 				return shield.HP < hp;
 			}, 30 * 300));
 			Assert.Contains(MissionManager.CurrentWave.AliveUnitsNow, u => u.UnitType == UnitName.Apache);
+			// shot down in its attack, it falls with its guns silent
+			UnitBase apache = MissionManager.CurrentWave.AliveUnitsNow.First(u => u.UnitType == UnitName.Apache);
+			apache.Die(0);
+			Engine.Step();
+			Assert.All(apache.GetComponents<GroundUnitWeapon>(), w => Assert.False(w.enabled));
 		}
 		finally
 		{
