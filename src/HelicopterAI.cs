@@ -57,6 +57,7 @@ public class HelicopterAI : MovementAI
         {
             turretTarget = TurretHelper.SelectedTurret.Transform;
             currentState = AttackState.toSafe;
+            needGetTargetPoint = true;
         }
         // Uses layer mask 16, layer 4 only, and casts 500 units down from 250 above the
         // helicopter. If nothing is hit, rHit keeps the previous hit.
