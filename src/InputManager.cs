@@ -589,6 +589,11 @@ public class InputManager : UnityBehaviour
             else if (anyTouchFingerId == touch.fingerId)
             {
                 anyTouchDelta = touch.deltaPosition;
+                if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
+                {
+                    anyTouchFingerId = -1;
+                    anyTouchDelta = Vector2.zero;
+                }
                 break;
             }
         }
