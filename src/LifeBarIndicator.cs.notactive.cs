@@ -44,6 +44,21 @@ public class LifeBarIndicator : UnityBehaviour {
                 return;
             }
 
+            // A reused pooled object is removed from under its previous key.
+            UnityBehaviour oldKey = null;
+            bool foundOldKey = false;
+            foreach (var pair in cache)
+            {
+                if (pair.Value == lifebarObject && !ReferenceEquals(pair.Key, script))
+                {
+                    oldKey = pair.Key;
+                    foundOldKey = true;
+                    break;
+                }
+            }
+            if (foundOldKey)
+                cache.Remove(oldKey);
+
             // Assigning the same script twice replaces its entry; the previous object stays linked
             // under no key of its own.
             if (cache.ContainsKey(script))
