@@ -558,7 +558,7 @@ public class MissionManager : UnityBehaviour
             {
                 StageIndex = 0;
             }
-            InitStage(CurrentStageInfo);
+            InitStage(CurrentStagesInfo[StageIndex]);
         }
         else
         {
@@ -726,9 +726,9 @@ public class MissionManager : UnityBehaviour
         {
             NetworkManager.Instance.OnPlayerGameConnectedEvent -= Init;
         }
-        // Helicopter and ground lists are rebuilt on each Init, but ship points are appended, so
-        // repeated Init calls add duplicate ship points.
+        // Helicopter, ship and ground lists are rebuilt on each Init.
         HelicoptersRespawnPoints = new List<Vector3>();
+        ShipRespawnPoints = new List<Vector3>();
         GroundUnitRespawnPoints = new List<Vector3>();
 
         if (AllyUnits == null)
