@@ -31,7 +31,7 @@ public class MortarHitIndicator : UnityBehaviour
 		
 		if (assignedTimer == null)
 		{
-			// Gets a timer on first use and re-links that same timer on later reuse.
+			// Gets a timer when none is held and re-links the held timer otherwise.
 			assignedTimer = MortarTimer.Assign(this);
 		}
 		else
@@ -65,6 +65,7 @@ public class MortarHitIndicator : UnityBehaviour
 		if (assignedTimer != null)
 		{
 			assignedTimer.UnLink();
+			assignedTimer = null;
 			// The delay is divided by timeScale clamped to 1–4, so at 4x speed a delay of 2
 			// becomes 0.5; below 1x it is never lengthened.
 			Invoke("StartTimer", delay / Mathf.Clamp(Time.timeScale, 1, 4));
@@ -79,6 +80,7 @@ public class MortarHitIndicator : UnityBehaviour
 		if (assignedTimer != null)
 		{	
 			assignedTimer.UnLink();
+			assignedTimer = null;
 		}
 	}
 	
