@@ -99,9 +99,9 @@ namespace Navigation
                 // The element name varies with Id, but the reader takes every child element
                 // whatever its name.
                 XmlElement pointNode = doc.CreateElement("Point_" + info.Id.ToString());
-                pointNode.SetAttribute("WSCenter", info.WsCenter.ToString());
-                pointNode.SetAttribute("WSNormal", info.WsNormal.ToString());
-                pointNode.SetAttribute("WSForward", info.WsNormal.ToString());
+                pointNode.SetAttribute("WSCenter", info.WsCenter.ToString("R"));
+                pointNode.SetAttribute("WSNormal", info.WsNormal.ToString("R"));
+                pointNode.SetAttribute("WSForward", info.WsNormal.ToString("R"));
                 pointNode.SetAttribute("CAngle", info.CornerAngle.ToString());
                 routeNode.AppendChild(pointNode);
             }
