@@ -243,9 +243,9 @@ public class NetworkManager : UnityBehaviour
 			{
 				DebugLabel.text = Localization.Get("connected");
 			}
+
+			InvokePlayerServerConnectEvent();
 		}
-		
-		InvokePlayerServerConnectEvent();
 	}
 
 	void CheckPlayersReady()
@@ -285,7 +285,7 @@ public class NetworkManager : UnityBehaviour
 	{
 		if ( Instance != null )
 		{
-			Destroy( Instance.gameObject );
+			Destroy( gameObject );
 			return;
 		}
 
@@ -313,6 +313,10 @@ public class NetworkManager : UnityBehaviour
 	void Awake()
 	{
 		Init();
+		if ( Instance != this )
+		{
+			return;
+		}
 
 		InvokeRepeating("CheckPlayersReady", 0.0f, 0.25f);
 		InvokeRepeating("CheckSecondPlayerConnected", 0.0f, 0.5f);
@@ -440,7 +444,10 @@ public class NetworkManager : UnityBehaviour
 		CancelInvoke();
 		StopAllCoroutines();
 
-		DefenceGameCenterManager.OnNetworkGameStarted -= OnNetworkGameStarted;
+		if ( Instance == this )
+		{
+			DefenceGameCenterManager.OnNetworkGameStarted -= OnNetworkGameStarted;
+		}
 	}
 
 	void Update()
