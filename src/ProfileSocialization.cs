@@ -113,11 +113,11 @@ public class ProfileSocialization
 
        builder.AppendFormat("<{0}>",SocializationNodeName);
 
-        // Values are put in the attributes without XML escaping, so a name containing a quote, <
-        // or & produces XML that will not parse. A null id or name is written as an empty string.
+        // Values are XML-escaped before being put in the attributes. A null id or name is written
+        // as an empty string.
         builder.AppendFormat("<{0} {1}=\"{2}\" {3}=\"{4}\" {5}=\"{6}\" {7}=\"{8}\"/>", 
-            FacebookNode,FacebookIdAtt, FacebookId, 
-            FacebookPublishInstallAtt, PublishInstall, FacebookUserNameAtt, FacebookName, FacebookSentInvitesAtt, SentUserIdsAsString());
+            FacebookNode,FacebookIdAtt, System.Security.SecurityElement.Escape(FacebookId), 
+            FacebookPublishInstallAtt, PublishInstall, FacebookUserNameAtt, System.Security.SecurityElement.Escape(FacebookName), FacebookSentInvitesAtt, System.Security.SecurityElement.Escape(SentUserIdsAsString()));
 
         builder.AppendFormat("</{0}>{1}", SocializationNodeName,Environment.NewLine);
         return builder.ToString();

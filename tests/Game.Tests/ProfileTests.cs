@@ -32,6 +32,7 @@ public class ProfileTests
 		p.GainAchivement(AchievementName.Welcome);
 		p.OnSatgeInit(Level.Level1, 2, true);
 		p.AddBonus(Level.Level1, 2, Bonus.Sturdy);
+		p.Socialization.FacebookName = "Tom & \"Jerry\" <x>";
 		p.Save(false);
 
 		GameHost.Boot(data, RuntimePlatform.WindowsPlayer, GameBoot.ServerUrl);
@@ -57,6 +58,7 @@ public class ProfileTests
 		Assert.False(loaded.IsStageOpened(Level.Level1, 2, false));
 		Assert.True(loaded.HasBonus(Level.Level1, 2, Bonus.Sturdy));
 		Assert.True(loaded.IsStageOpened(Level.Level0, 0, false));
+		Assert.Equal("Tom & \"Jerry\" <x>", loaded.Socialization.FacebookName);
 	}
 
 	[Fact]
