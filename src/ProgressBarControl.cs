@@ -29,11 +29,11 @@ public class ProgressBarControl : UnityBehaviour {
 			fillAmount = (float)value / (float)maxValue;
 		}
 		
-		ValueSprite.localSize.Set(SpriteMaxWidth, spriteHeight);
-		MaxValueSprite.localSize.Set(SpriteMaxWidth, spriteHeight);
+		ValueSprite.width = MaxValueSprite.width = (int)SpriteMaxWidth;
+		ValueSprite.height = MaxValueSprite.height = (int)spriteHeight;
 		
 		// The max label is placed 8 units to the right of the value label's width.
-		MaxValue.transform.position = new Vector3(Value.transform.position.x + Value.width + 8,
+		MaxValue.transform.position = new Vector3(Value.transform.position.x + (Value.width + 8) * Value.transform.lossyScale.x,
 			Value.transform.position.y,
 			Value.transform.position.z);
 		ValueSprite.fillAmount = fillAmount;
