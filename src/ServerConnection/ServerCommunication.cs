@@ -978,6 +978,12 @@ namespace ServerConnection
         {		
             Debug.Log("RequestEndError Error = " + result);
 
+            // A connection check that timed out is still answered, as a failed check.
+            if (sender.OperationType == ServerOperationType.InitializeConnection && !sender.IsDone)
+            {
+                CheckInitializeConnectionResult(result);
+            }
+
             if(result == "couldn't connect to host" || result == "500 Internal Server Error")
             {
                 connectionOk = false;

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using ServerConnection;
 using UnityEngine;
 using Xunit;
@@ -59,6 +61,30 @@ public class OnlineTests : IDisposable
 		Online.Restart(GameBoot.ServerUrl);
 		Assert.True(Online.Pump(() => ServerCommunication.LogedIn == 1));
 		Assert.Equal(email, Profile.Current.Email);
+
+		// A server that takes the connection and never answers: the log-in and the connection check
+		// time out once, without an error each frame after, and the check is answered as failed.
+		TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+		silent.Start();
+		bool? connected = null;
+		Action<bool> onChecked = ok => connected = ok;
+		ServerCommunication.CheckConnectionEnd += onChecked;
+		try
+		{
+			ServerSettings.Address = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port;
+			ServerCommunication.LogIn(email, "secret1");
+			ServerCommunication.CheckConnection();
+			Engine.Run(700);
+			int errors = Debug.errorCount;
+			Engine.Run(30);
+			Assert.Equal(errors, Debug.errorCount);
+			Assert.False(connected);
+		}
+		finally
+		{
+			ServerCommunication.CheckConnectionEnd -= onChecked;
+			silent.Stop();
+		}
 	}
 
 	// A money pack from the shop: a guest is refused, the store answers unpaid, a paid one the server refuses;

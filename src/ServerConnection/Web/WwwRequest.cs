@@ -50,7 +50,7 @@ namespace ServerConnection.Web
             www = new WWW(url, postData);
         }
 
-        public bool HasError => IsDone && (!string.IsNullOrEmpty(www.error) || internalError);
+        public bool HasError => (IsDone && !string.IsNullOrEmpty(www.error)) || internalError;
 
 
         public bool IsDone => www != null && www.isDone;
@@ -91,6 +91,7 @@ namespace ServerConnection.Web
             {
                 www = null;
                 finished = true;
+                internalError = true;
                 this.result = "Web request timeout.";
                 this.OnRequestError(this, this.result);
             }
