@@ -291,10 +291,20 @@ public class StageInformation
 		foreach (KeyValuePair<int, List<WaveGroup>> wave in StageWaves)
 		{
 			// Waves and groups are found by index and updated in place. Wave or group nodes
-			// already in the document for indexes no longer in the stage remain untouched.
+			// already in the document for indexes no longer in the stage are removed.
 			XmlElement waveElement =  FindOrCreateWaveNode(ref document, ref StageElement, wave.Key);
 			
 			SerealizeWaveGroups(ref document, ref waveElement, wave.Value);
+		}
+
+		foreach (XmlElement node in StageElement.ChildNodes())
+		{
+			int nodeWaveInd = -1;
+			if (node.GetName() == TagWave && int.TryParse(node.GetAttribute(WaveIndAttr), out nodeWaveInd)
+			    && !StageWaves.ContainsKey(nodeWaveInd))
+			{
+				StageElement.RemoveChild(node);
+			}
 		}
 	}
 	
@@ -308,6 +318,15 @@ public class StageInformation
 			
 			WaveGroup.Serealize(ref groupElement, WaveGroups[i]);
 		}
+
+		foreach (XmlElement node in waveElement.ChildNodes())
+		{
+			int nodeGroupId = -1;
+			if (int.TryParse(node.GetAttribute(GroupIdAttr), out nodeGroupId) && nodeGroupId >= WaveGroups.Count)
+			{
+				waveElement.RemoveChild(node);
+			}
+		}
 	}
 	
 	private static void SerealizeTriggers(ref XmlDocument document, ref XmlElement StageElement, Dictionary<int, List<TriggerInformation>> StageTriggersPerSector)
@@ -316,8 +335,7 @@ public class StageInformation
 		// TriggerInformation, not from the dictionary key here.
 		XmlElement parent = FindOrCreateStageTriggersParent(ref document, ref StageElement);
 		
-		// This throws if StageTriggersPerSector is null, which Deserialize can produce when a
-		// stage has no Triggers element.
+		// This throws if StageTriggersPerSector is null.
 		foreach (KeyValuePair<int, List<TriggerInformation>> item in StageTriggersPerSector)
 		{
 			foreach (TriggerInformation info in item.Value)
@@ -336,6 +354,12 @@ public class StageInformation
 		StageElement.SetAttribute(	StageNameAttr, 
 		                          	StageInfo.stageName);
 		string tmpStr = string.Empty;
+#if UNITY_EDITOR
+		if (StageInfo.atlas != null)
+		{
+			tmpStr = UnityEditor.AssetDatabase.GetAssetPath(StageInfo.atlas);
+		}
+#endif
 		if (tmpStr != string.Empty)
 		{
 			const string toCheck = "Resources/";
@@ -571,9 +595,8 @@ public class StageInformation
 	public static Dictionary<int, List<TriggerInformation>> DeserializeStageTriggers(XmlElement stageInfoNode)
 	{
 		XmlElement parent = (XmlElement)stageInfoNode.SelectSingleNode(string.Format("{0}", TagTriggers));
-		// With no Triggers element this returns null rather than an empty dictionary, so
-		// StageTriggersPerSector can be null after Deserialize.
-		if (parent == null) return null;
+		// With no Triggers element this returns an empty dictionary.
+		if (parent == null) return new Dictionary<int, List<TriggerInformation>>();
 		Dictionary<int, List<TriggerInformation>> StageTriggersPerSector = new Dictionary<int, List<TriggerInformation>>(parent.ChildNodes.Count);
 
 		List<XmlElement> nodes = parent.ChildNodes();
