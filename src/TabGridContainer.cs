@@ -305,7 +305,7 @@ public class TabGridContainer : UnityBehaviour
             }
             // The shield level is -1 when the shield is not owned, which gives a fill of 0. Every
             // shield element is stored with code 0, the value read back as Shield.
-            tge.SetInfoUpgradable(this, ShieldHelper.GetLocalizeKey(t), ShieldHelper.GetSpriteName(t), has, PriceManager.GetNextUpgradeCost(t, 0), ((float)lvl + 1) / 5, 0);
+            tge.SetInfoUpgradable(this, ShieldHelper.GetLocalizeKey(t), ShieldHelper.GetSpriteName(t), has, PriceManager.GetNextUpgradeCost(t, Mathf.Min(lvl + 1, ShieldHelper.GetMaxLvl(t))), ((float)lvl + 1) / 5, 0);
         }
         TabGridElement tgeKB = UnityBehaviour.InstantiateAttach<TabGridElement>(GridTransform, TabElementGridPrefab, Vector3.zero, Quaternion.identity);
         if (Globals.Vector3Equal(gridElementBounds.size, Vector3.zero))
