@@ -332,6 +332,7 @@ public class TrainingManager : UnityBehaviour
 
     private void OnDestroy()
     {
+        MissionManager.OnNextWave -= OnCurrentEventTrigerActive;
         BBHelper.ClearMessageStack();
     }
 
