@@ -203,6 +203,8 @@ public class Turret : UnityBehaviour
             {
                 CurrentWeapon.CancelUninstallAnimationAndEvents();
                 CurrentWeapon.PlayInstallAnimationNow();
+                CurrentWeapon.OnWeaponInstalled -= CurrentWeapon_OnWeaponInstalled;
+                CurrentWeapon.OnWeaponInstalled += CurrentWeapon_OnWeaponInstalled;
 
                 WholeSwitchTime = CurrentWeapon.SwitchingElapsedTime;
             }

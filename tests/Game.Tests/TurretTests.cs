@@ -154,6 +154,15 @@ public class TurretTests
 				Assert.True(Engine.RunUntil(() => !Turret.IsSwitchingWeaponNow, 300));
 				Assert.Equal(next, turret.CurrentWeapon.WeaponType);
 			}
+			// taken back while it is still going out, the weapon comes in again and the switch ends
+			foreach (KeyCode key in new[] { KeyCode.Z, KeyCode.X })
+			{
+				Input.SetKey(key, true);
+				Engine.Step();
+				Input.SetKey(key, false);
+			}
+			Assert.True(Engine.RunUntil(() => !Turret.IsSwitchingWeaponNow, 300));
+			Assert.Equal(PlayersWeapons.RPK, turret.CurrentWeapon.WeaponType);
 		}
 		finally
 		{
