@@ -303,6 +303,11 @@ public abstract class UnitBase : UnityBehaviour, IHittable
 		{
 			this.boxCollider = (BoxCollider)this.collider;
 		}
+		if (this.movenetsAI != null)
+		{
+			this.movenetsAI.enabled = true;
+			this.boxCollider.enabled = true;
+		}
 		if (weapons != null)
 		{
 			foreach (GroundUnitWeapon w in weapons)

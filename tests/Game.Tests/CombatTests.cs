@@ -169,7 +169,7 @@ public class CombatTests
 			GameObject waveObject = new GameObject("Wave");
 			waveObject.SetActive(false);
 			WaveBase wave = waveObject.AddComponent<StandartWave>();
-			GroundUnitBase killed = Unit<AbramsGroundUnit>(UnitName.Abrams, Vector3.zero);
+			GroundUnitBase killed = Unit<AbramsGroundUnit>(UnitName.Abrams, Vector3.zero, true);
 			GroundUnitBase alive = Unit<AbramsGroundUnit>(UnitName.Abrams, Vector3.zero);
 			foreach (GroundUnitBase unit in new[] { killed, alive })
 			{
@@ -187,6 +187,11 @@ public class CombatTests
 			Assert.Equal(new[] { alive }, wave.AliveUnitsNow);
 			Assert.Equal(money + GroundUnitRankHelper.GetInitialMoneyInfo(UnitName.Abrams) + (int)killed.RankInfo.MoneyIncrease * (int)killed.UnitRank, (int)Profile.Current.Money);
 			Assert.Equal(experience + (uint)(GroundUnitRankHelper.GetInitialExpInfo(UnitName.Abrams) + (int)killed.RankInfo.ExperienceIncrease * (int)killed.UnitRank), Profile.Current.Experience);
+
+			// the respawn queue hands the dead unit out again through Init: it moves and can be hit
+			killed.Init(StageRank.Rank1);
+			Assert.True(killed.GetComponent<GroundUnitMovement>().enabled);
+			Assert.True(killed.collider.enabled);
 		}
 		finally
 		{
