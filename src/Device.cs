@@ -12,5 +12,6 @@ public enum Device
 	Pc,
 	Mac,
 	Unsupported,
-	Metro
+	Metro,
+	Unspecified
 }

@@ -64,7 +64,7 @@ public static class Version
         switch (Application.platform)
         {
             case RuntimePlatform.Android: device = PredefinedAndroidDevice; break;
-            case RuntimePlatform.IPhonePlayer: break;
+            case RuntimePlatform.IPhonePlayer: device = Device.Unspecified; break;
             case RuntimePlatform.WindowsPlayer:
             case RuntimePlatform.WindowsWebPlayer:
             case RuntimePlatform.WindowsEditor: device = Device.Pc; break;
