@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base turret weapon for the player. Init must run before Update, which otherwise logs an error
-/// every frame and still touches the install and uninstall clips.
+/// every frame.
 /// </summary>
 public class Weapon : WeaponBase
 {
@@ -475,7 +475,7 @@ public class Weapon : WeaponBase
 			this.GunShotColor.a = this.GunShotColor.a - Time.deltaTime * 10f;
 		}
 		Shader.SetGlobalColor("GunShotColor", this.GunShotColor);
-		if (this.GunModelAnimation.IsPlaying(this.Install.name) || this.GunModelAnimation.IsPlaying(this.Uninstall.name))
+		if (this.GunModelAnimation != null && ((this.Install != null && this.GunModelAnimation.IsPlaying(this.Install.name)) || (this.Uninstall != null && this.GunModelAnimation.IsPlaying(this.Uninstall.name))))
 		{
 			AudioManager.PlayAudioClip(this.WeaponAudioEvents.InstallEvent, false, 1f, false, 7, false);
 		}
