@@ -118,8 +118,8 @@ public class WeaponVRTX : Weapon
 			else
 			{
 				BBHelper.Show("No energy", false, 5, HelperType.Alba);
-				// Resetting the stage makes the player spin up again once energy returns.
-				FiringStage = 0;
+				// The stage is left to Update, which stops the beam and its sound and resets it,
+				// so the player spins up again once energy returns.
 				allowToShoot = false;
 			}
 
