@@ -120,9 +120,8 @@ public class WeaponsSwitchContainer : ContainerElementBase
         // Above the upper limit move down, otherwise move up.
         int dir = gridTransform.localPosition.y > gridTransBounds.x ? -1 : 1;
         // Speed is proportional to the remaining distance, so the return slows as it nears the
-        // limit. Dividing by timeScale keeps the speed the same while the game is slowed; a
-        // timeScale of zero divides by zero.
-        Vector3 trans = Vector3.up * dir * (Time.deltaTime / Time.timeScale) * Mathf.Abs(gridTransform.localPosition.y - limitValue) * speedFactor;
+        // limit. Unscaled time keeps the speed the same while the game is slowed or paused.
+        Vector3 trans = Vector3.up * dir * UnityEngine.Time.deltaTime * Mathf.Abs(gridTransform.localPosition.y - limitValue) * speedFactor;
         gridTransform.Translate(trans);
     }
     #endregion
