@@ -101,10 +101,9 @@ public class ExplosionEffect : UnityBehaviour
 	}
 
     /// <summary>
-    /// Pool shared by every explosion prefab; Get returns a free entry made from the same
+    /// A pool for each explosion prefab; Get returns a free entry made from the same
     /// defaultObject.
     /// </summary>
-    private static HashSet<ExplosionEffect> cachedExplosionEffects = new HashSet<ExplosionEffect>();
     private static Dictionary<GameObject, HashSet<ExplosionEffect>> cachedByPrefab = new Dictionary<GameObject, HashSet<ExplosionEffect>>();
     public static ExplosionEffect Get(GameObject defaultObject)
     {
@@ -119,7 +118,6 @@ public class ExplosionEffect : UnityBehaviour
         if (expl == null)
         {
             expl = InstantiateAttach<ExplosionEffect>(null, defaultObject, Vector3.zero, Quaternion.identity, false);
-            cachedExplosionEffects.Add(expl);
             pool.Add(expl);
         }
         return expl;
@@ -135,7 +133,6 @@ public class ExplosionEffect : UnityBehaviour
 
     private static void Remove(ExplosionEffect eff)
     {
-        cachedExplosionEffects.Remove(eff);
         foreach (var pool in cachedByPrefab.Values)
         {
             pool.Remove(eff);
