@@ -370,7 +370,7 @@ public class GroundUnitBase : UnitBase
         }
         
         // Stops a pending EMP coroutine so it cannot re-enable systems after death.
-        StopCoroutine("AffectEMP");
+        StopAllCoroutines();
         CurrentTriggerObject = null;
         
         CancelInvoke();

@@ -192,6 +192,12 @@ public class CombatTests
 			killed.Init(StageRank.Rank1);
 			Assert.True(killed.GetComponent<GroundUnitMovement>().enabled);
 			Assert.True(killed.collider.enabled);
+
+			// an EMP still pending when the unit dies does not bring its movement back while it sinks
+			killed.AffectModifier(ModifierEffect.ShellEMP, 0);
+			killed.Die(2f);
+			Engine.Run(50);
+			Assert.False(killed.GetComponent<GroundUnitMovement>().enabled);
 		}
 		finally
 		{
