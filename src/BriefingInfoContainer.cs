@@ -23,6 +23,7 @@ public class BriefingInfoContainer : ContainerElementBase
     public void SetInfo(StageInformation info)
     {
         this.info = info;
+        lastWave = Profile.Current.GetReachedWave(info.StageLevel, info.stageIndex, info.isCampaignStage);
 
         BriefingTitle.text = Localization.Get(info.stageName);
         BriefingText.text = Localization.Get(info.briefingInfo);
@@ -62,9 +63,8 @@ public class BriefingInfoContainer : ContainerElementBase
 
     public void Continue()
     {
-        // The start wave is clamped to the wave list; lastWave is never changed here, so this
-        // starts at wave 0, and an empty wave list gives a maximum of -1.
-        this.info.startWave = Mathf.Clamp(lastWave, 0, info.StageWaves.Count - 1);
+        // The start wave is the highest wave reached, clamped to the wave list.
+        this.info.startWave = Mathf.Clamp(lastWave, 0, Mathf.Max(0, info.StageWaves.Count - 1));
         MissionManager.LoadStage(info);
     }
 }

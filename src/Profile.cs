@@ -246,6 +246,12 @@ public class Profile
 		return GetProgress(level).OpenedStages.Find(stageIndex, isCampaign) != null;
 	}
 
+	public int GetReachedWave(Level level, int stageIndex, bool isCampaign)
+	{
+		GameProgressStatistics.OpenedStageInfo info = GetProgress(level).OpenedStages.Find(stageIndex, isCampaign);
+		return info == null ? 0 : info.wave;
+	}
+
 	public bool HasBonus(Level level, int stageIndex, Bonus bonus)
 	{
 		return GetProgress(level).HasBonus(stageIndex, bonus);

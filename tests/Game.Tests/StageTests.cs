@@ -8,11 +8,16 @@ public class StageTests
 	static void Play(string mode = "Campaign", int map = 0, int stage = 0)
 	{
 		MenuTests.Start();
+		Choose(mode, map, stage, PlayAction.StartOver);
+	}
+
+	static void Choose(string mode, int map, int stage, PlayAction action)
+	{
 		MenuTests.Click("MainMenuUI(Clone)/" + mode);
 		MenuTests.Click(MenuTests.Items<BigStagesContainer>()[map].Button.gameObject);
 		if (mode != "Infinity")
 			MenuTests.Click(MenuTests.Items<StageSmallContainer>()[stage].Button.gameObject);
-		MenuTests.Click(MenuTests.Items<ButtonPlayStage>().First(b => b.playAction == PlayAction.StartOver).gameObject);
+		MenuTests.Click(MenuTests.Items<ButtonPlayStage>().First(b => b.playAction == action).gameObject);
 	}
 
 	[Fact]
@@ -62,6 +67,7 @@ public class StageTests
 		MenuTests.Click("EscMenu(Clone)/Resume");
 		Engine.Run(2);
 		Assert.Equal(GameState.InGame, GameStateManager.CurrentState);
+		Assert.True(Fight(20000, 1));
 		MenuTests.Click("IngameUI(Clone)/Pause");
 		Engine.Run(2);
 		MenuTests.Click("EscMenu(Clone)/Menu");
@@ -69,10 +75,16 @@ public class StageTests
 		Assert.Equal((int)Level.Menu, Application.loadedLevel);
 		Assert.Equal(GameState.Menu, GameStateManager.CurrentState);
 		Assert.True(MenuTests.Find("MainMenuUI(Clone)").activeSelf);
+
+		// Continue starts the stage again at the wave it was left in
+		Choose("Campaign", 0, 0, PlayAction.Continue);
+		Engine.Run(3);
+		Tap();
+		Assert.Equal(1, MissionManager.CurrentWaveIndex);
 	}
 
-	// Every unit that shows dies, until the stage ends or the frames run out.
-	static bool Fight(int frames = 20000)
+	// Every unit that shows dies, until the stage ends (or the given wave comes on) or the frames run out.
+	static bool Fight(int frames = 20000, int wave = -1)
 	{
 		bool ended = Engine.RunUntil(() =>
 		{
@@ -80,7 +92,7 @@ public class StageTests
 				foreach (UnitBase unit in MissionManager.CurrentWave.AliveUnits.ToArray())
 					if (!unit.IsDead && unit.gameObject.activeInHierarchy)
 						unit.Die(0);
-			return GameStateManager.CurrentState == GameState.StageComplete;
+			return GameStateManager.CurrentState == GameState.StageComplete || (wave >= 0 && MissionManager.CurrentWaveIndex == wave);
 		}, frames);
 		Engine.Step();
 		return ended;
