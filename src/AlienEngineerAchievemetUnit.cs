@@ -95,11 +95,11 @@ public class AlienEngineerAchievemetUnit : AlienUnit
             if (expl != null)
             {
                 expl.Init(Transform.position);
-            }
 
-            // The timeout is overwritten here but the object is destroyed right away below
-            // regardless.
-            timeout = expl.LifeTime;
+                // The timeout is overwritten here but the object is destroyed right away below
+                // regardless.
+                timeout = expl.LifeTime;
+            }
         }
 
         LifeBarIndicator.Die(this);
