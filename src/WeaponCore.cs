@@ -9,7 +9,7 @@ public class TimeManager
 {
     static Dictionary<UnityBehaviour, System.DateTime> Times = new Dictionary<UnityBehaviour, System.DateTime>();
 
-    static float previousTimeScale = -1;
+    static float previousTimeScale = 1;
 
     public static void SlowTime(float slowDownAmount)
     {
@@ -32,7 +32,7 @@ public class TimeManager
 
     public static void ReleaseTime()
     {
-        // Restores the scale saved by StopTime. If none was saved, this restores -1.
+        // Restores the scale saved by StopTime. If none was saved, this restores 1.
         if (Time.timeScale == 0)
         {
             Time.timeScale = previousTimeScale;
