@@ -535,11 +535,12 @@ namespace ServerConnection
                           {
                               string e64 = ProfileEncoder.EncodeTo64(ProfileEncoder.EncDec(e, key));
                               string p64 = ProfileEncoder.EncodeTo64(ProfileEncoder.EncDec(p, key));
-                              ServerOperation operation = new ServerOperation(ServerOperationType.UserRegister, 
+                              ServerOperation operation = new ServerOperation(ServerOperationType.UserRegisterSecure, 
+                                                                              new GetParam("key", encKey), 
                                                                               new GetParam("sid", SessionId), 
                                                                               new GetParam("did", DeviceId),
-                                                                              new GetParam("email", e), 
-                                                                              new GetParam("pass", p),                                                                               
+                                                                              new GetParam("email", e64), 
+                                                                              new GetParam("pass", p64),                                                                               
                                                                               new GetParam("l", (login ? 1 : 0).ToString()));
                               operation.Execute(RequestEndOk, RequestEndError);
                 });
